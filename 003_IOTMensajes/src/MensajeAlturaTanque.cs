@@ -1,0 +1,34 @@
+using System;
+
+
+namespace IOTMensajes
+{
+    public class MensajeAlturaTanque
+    {
+        public bool Activo { get; set; }
+        public bool SincronizadoStorage { get; set; }
+        public DateTime FechaMedicion { get; set; }
+        public decimal Altura { get; set; }
+        public decimal AlturaAgua { get; set; }
+
+        public decimal CapacidadTotal { get; set; }
+        
+        public decimal Temperatura { get; set; }
+        public decimal VolumenAgua { get; set; }
+        public decimal VolumenCalculado { get; set; }
+        public int IdTanque { get; set; }
+
+        public int IdUsuario { get; set; }
+
+        public string NombreUsuario { get; set; }
+
+        public string TipoUsuario { get; set; }
+        
+        public MensajeAlturaTanque()
+        {
+
+        }
+
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace IOTWebClient.Satelite
+{
+    public class MontoModel
+    {
+        public string nil { get; set; }
+
+    }
+}

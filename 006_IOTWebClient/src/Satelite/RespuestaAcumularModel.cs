@@ -1,0 +1,7 @@
+namespace IOTWebClient.Satelite
+{
+    public class RespuestaAcumularModel
+    {
+        public ResultAcumulacionModel result { get; set; }
+    }
+}

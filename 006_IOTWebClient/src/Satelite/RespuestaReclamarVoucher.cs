@@ -1,0 +1,7 @@
+namespace IOTWebClient.Satelite
+{
+    public class RespuestaReclamarVoucher
+    {
+        public ResultReclamaVoucherModel result { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IOTWebClient.Satelite
+{
+    public class RespuestaRedencionLifeMilesModel
+    {
+        public ResultRedencionLifeMilesModel result { get; set; }
+    }
+}

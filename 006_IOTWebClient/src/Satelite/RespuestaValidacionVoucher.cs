@@ -1,0 +1,7 @@
+namespace IOTWebClient.Satelite
+{
+    public class RespuestaValidacionVoucher
+    {
+        public ResultValidadionVoucherModel result{ get; set; }
+    }
+}

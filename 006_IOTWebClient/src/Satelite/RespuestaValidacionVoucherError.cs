@@ -1,0 +1,7 @@
+namespace IOTWebClient.Satelite
+{
+    public class RespuestaValidacionVoucherError
+    {
+        public ResultValidadionVoucherErrorModel result { get; set; }
+    }
+}

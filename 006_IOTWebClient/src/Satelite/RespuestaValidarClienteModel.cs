@@ -1,0 +1,7 @@
+namespace IOTWebClient.Satelite
+{
+    public class RespuestaValidarClienteModel
+    {
+        public ResultModel result { get; set; }
+    }
+}
