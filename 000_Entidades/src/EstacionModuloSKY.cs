@@ -1,4 +1,4 @@
-namespace IOTControl.WSEllaLix {
+namespace Entidades {
     using System.Xml.Serialization;
     
     
@@ -7,21 +7,21 @@ namespace IOTControl.WSEllaLix {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
-    public class UsuarioCredibanco {
+    public class EstacionModuloSKY {
         
         private int idEstacionField;
         
-        private string usuarioField;
+        private string idModuloSKYField;
         
-        private string claveField;
+        private string parametrosConfigField;
         
-        private string codigoUnicoField;
-
-        private string comercioField;
-
-        private string correoField;
-
-        public int idEstacion {
+        private bool activoField;
+        
+        private decimal precioField;
+        
+        private System.DateTime fechaModificacionField;
+        
+        public int IdEstacion {
             get {
                 return this.idEstacionField;
             }
@@ -30,48 +30,48 @@ namespace IOTControl.WSEllaLix {
             }
         }
         
-        public string Usuario {
+        public string IdModuloSKY {
             get {
-                return this.usuarioField;
+                return this.idModuloSKYField;
             }
             set {
-                this.usuarioField = value;
+                this.idModuloSKYField = value;
             }
         }
         
-        public string Clave {
+        public string ParametrosConfig {
             get {
-                return this.claveField;
+                return this.parametrosConfigField;
             }
             set {
-                this.claveField = value;
+                this.parametrosConfigField = value;
             }
         }
         
-        public string CodigoUnico {
+        public bool Activo {
             get {
-                return this.codigoUnicoField;
+                return this.activoField;
             }
             set {
-                this.codigoUnicoField = value;
+                this.activoField = value;
             }
         }
-
-        public string Comercio {
+        
+        public decimal Precio {
             get {
-                return this.comercioField;
+                return this.precioField;
             }
             set {
-                this.comercioField = value;
+                this.precioField = value;
             }
         }
-
-        public string Correo {
+        
+        public System.DateTime FechaModificacion {
             get {
-                return this.correoField;
+                return this.fechaModificacionField;
             }
             set {
-                this.correoField = value;
+                this.fechaModificacionField = value;
             }
         }
     }

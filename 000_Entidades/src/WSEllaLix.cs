@@ -1,7 +1,7 @@
 using System;
 using System.Web;
 
-namespace IOTControl.WSEllaLix
+namespace Entidades
 {
   /// <remarks/>
   [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.3752.0")]
@@ -178,13 +178,13 @@ namespace IOTControl.WSEllaLix
     
     private decimal valorNetoField;
     
-    private DetalleVentaCanastilla[] detalleVentaCanastillaField;
+    private System.Collections.Generic.List<DetalleVentaCanastilla> detalleVentaCanastillaField;
     
     private System.DateTime fechaInicioTurnoField;
     
     private System.DateTime fechaInicioTurnoCerradaField;
     
-    private PagoVenta[] pagosVentaField;
+    private System.Collections.Generic.List<PagoVenta> pagosVentaField;
     
     private int idIsleroField;
     
@@ -194,7 +194,7 @@ namespace IOTControl.WSEllaLix
     
     private string apellidosField;
     
-    private PagoVentaCanastilla[] pagoVentaCanastillaField;
+    private System.Collections.Generic.List<PagoVentaCanastilla> pagoVentaCanastillaField;
     
     private int numeroIslaLocalField;
     
@@ -403,7 +403,7 @@ namespace IOTControl.WSEllaLix
     }
     
     /// <remarks/>
-    public DetalleVentaCanastilla[] detalleVentaCanastilla {
+    public System.Collections.Generic.List<DetalleVentaCanastilla> detalleVentaCanastilla {
       get {
         return this.detalleVentaCanastillaField;
       }
@@ -433,7 +433,7 @@ namespace IOTControl.WSEllaLix
     }
     
     /// <remarks/>
-    public PagoVenta[] pagosVenta {
+    public System.Collections.Generic.List<PagoVenta> pagosVenta {
       get {
         return this.pagosVentaField;
       }
@@ -483,7 +483,7 @@ namespace IOTControl.WSEllaLix
     }
     
     /// <remarks/>
-    public PagoVentaCanastilla[] pagoVentaCanastilla {
+    public System.Collections.Generic.List<PagoVentaCanastilla> pagoVentaCanastilla {
       get {
         return this.pagoVentaCanastillaField;
       }
@@ -718,6 +718,8 @@ namespace IOTControl.WSEllaLix
   [System.ComponentModel.DesignerCategoryAttribute("code")]
   [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
   public class ProductoCanastilla {
+
+    public bool ControlInventario { get; set; }
     
     private int idProductoField;
     

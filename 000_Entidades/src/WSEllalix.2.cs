@@ -614,6 +614,11 @@ namespace IOTControl.WSEllaLix {
         }
     }
     
+}
+
+namespace Entidades {
+    using System.Xml.Serialization;
+    
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.3752.0")]
     [System.SerializableAttribute()]
@@ -1375,7 +1380,7 @@ namespace IOTControl.WSEllaLix {
         
         private int numeroIslaLocalField;
         
-        private Grado[] gradoListField;
+        private System.Collections.Generic.List<Grado> gradoListField;
         
         private int noImpresoraField;
         
@@ -1486,7 +1491,7 @@ namespace IOTControl.WSEllaLix {
         }
         
         /// <remarks/>
-        public Grado[] gradoList {
+        public System.Collections.Generic.List<Grado> gradoList {
             get {
                 return this.gradoListField;
             }
@@ -1610,7 +1615,7 @@ namespace IOTControl.WSEllaLix {
         
         private int numeroIslaLocalField;
         
-        private Posicion[] posicionesListField;
+        private System.Collections.Generic.List<Posicion> posicionesListField;
         
         private string idDispensadorField;
         
@@ -1701,7 +1706,7 @@ namespace IOTControl.WSEllaLix {
         }
         
         /// <remarks/>
-        public Posicion[] posicionesList {
+        public System.Collections.Generic.List<Posicion> posicionesList {
             get {
                 return this.posicionesListField;
             }
@@ -1864,6 +1869,11 @@ namespace IOTControl.WSEllaLix {
             }
         }
     }
+    
+}
+
+namespace IOTControl.WSEllaLix {
+    using Entidades;
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.3752.0")]

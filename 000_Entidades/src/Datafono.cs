@@ -1,4 +1,4 @@
-namespace IOTControl.WSEllaLix {
+namespace Entidades {
     using System.Xml.Serialization;
     
     

@@ -1,4 +1,4 @@
-namespace IOTControl.WSEllaLix {
+namespace Entidades {
     using System.Xml.Serialization;
     
     
@@ -69,7 +69,7 @@ namespace IOTControl.WSEllaLix {
 
         private string idTipoIdentificadorField;
 
-        private PagoVenta[] pagosVentaField;
+        private System.Collections.Generic.List<PagoVenta> pagosVentaField;
 
         private string informacionAdicionalField;
 
@@ -343,7 +343,7 @@ namespace IOTControl.WSEllaLix {
             }
         }
 
-        public PagoVenta[] pagosVenta {
+        public System.Collections.Generic.List<PagoVenta> pagosVenta {
             get {
                 return this.pagosVentaField;
             }
