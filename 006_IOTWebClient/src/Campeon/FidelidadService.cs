@@ -18,7 +18,7 @@ namespace IOTWebClient.Campeon
 
         public FidelidadService()
         {
-            urlRest = "https://loyalty.example/fide/ws/rest/api.php";
+            urlRest = System.Configuration.ConfigurationManager.AppSettings["urlCampeon"] ?? "https://loyalty.example/fide/ws/rest/api.php";
 
         }
 

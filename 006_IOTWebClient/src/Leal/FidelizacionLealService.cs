@@ -16,23 +16,25 @@ namespace IOTWebClient.Leal
         String accessToken = null;
         DateTime accessTokenExpirationDate;
 
-        string login = "https://api.puntosleal.com/api/com_usuarios/login";
-        string infoUsuarioMe = "https://api.puntosleal.com/api/com_usuarios/me";
-        string infoSucursal = "https://api.puntosleal.com/api/com_sucursales/sucursales_comercio/{0}";
-        string infoCliente = "https://api.puntosleal.com/api/usu_usuarios/buscar_usuario/{0}/{1}?soloCedula=s&codPais=CO";
-        string infoPremios = "https://api.puntosleal.com/api/com_premios/consultar_premios_comercio/{0}/{1}";
-        string otpPoints = "https://api.puntosleal.com/api/usu_historial_puntos/generarOTPRedencion";
-        string redimirPuntos = "https://api.puntosleal.com/api/usu_historial_puntos/redimir_puntos";
-        string infoClienteSinPais = "https://api.puntosleal.com/api/usu_usuarios/buscar_usuario/{0}/{1}";
-        string infoPremiosGeneral = "https://api.puntosleal.com/api/com_premios/listar_premios_comercios/{0}";
-        string cargarPuntos = "https://api.puntosleal.com/api/usu_historial_puntos/cargar_puntos";
-        string detalleFactura = "https://api.puntosleal.com/api/com_facturas/detalles_factura";
-        string loginLealCoins = "https://coins.leal.co/apiweb/api/usuarios/login_cajero";
-        string buscarUsuarioLealCoins = "https://api.puntosleal.com/api/usu_usuarios/buscar_usuario/{0}/{1}?soloCedula=s&codPais=CO";
+        static readonly string urlLealPuntos = System.Configuration.ConfigurationManager.AppSettings["urlLealPuntos"] ?? "https://api.puntosleal.com";
+        static readonly string urlLealCoins = System.Configuration.ConfigurationManager.AppSettings["urlLealCoins"] ?? "https://coins.leal.co";
+        string login = urlLealPuntos + "/api/com_usuarios/login";
+        string infoUsuarioMe = urlLealPuntos + "/api/com_usuarios/me";
+        string infoSucursal = urlLealPuntos + "/api/com_sucursales/sucursales_comercio/{0}";
+        string infoCliente = urlLealPuntos + "/api/usu_usuarios/buscar_usuario/{0}/{1}?soloCedula=s&codPais=CO";
+        string infoPremios = urlLealPuntos + "/api/com_premios/consultar_premios_comercio/{0}/{1}";
+        string otpPoints = urlLealPuntos + "/api/usu_historial_puntos/generarOTPRedencion";
+        string redimirPuntos = urlLealPuntos + "/api/usu_historial_puntos/redimir_puntos";
+        string infoClienteSinPais = urlLealPuntos + "/api/usu_usuarios/buscar_usuario/{0}/{1}";
+        string infoPremiosGeneral = urlLealPuntos + "/api/com_premios/listar_premios_comercios/{0}";
+        string cargarPuntos = urlLealPuntos + "/api/usu_historial_puntos/cargar_puntos";
+        string detalleFactura = urlLealPuntos + "/api/com_facturas/detalles_factura";
+        string loginLealCoins = urlLealCoins + "/apiweb/api/usuarios/login_cajero";
+        string buscarUsuarioLealCoins = urlLealPuntos + "/api/usu_usuarios/buscar_usuario/{0}/{1}?soloCedula=s&codPais=CO";
         string consultarUIDLealCoins = "";
-        string validarSaldoLealCoins = "https://coins.leal.co/apiweb/api/comercios/validar_saldo_leal_coins";
-        string generarCodigoLealCoins = "https://coins.leal.co/apiweb/api/comercios/generar_codigo_leal_coins";
-        string pagarFacturaLealCoins = "https://coins.leal.co/apiweb/api/comercios/pagar_factura_leal_coins";
+        string validarSaldoLealCoins = urlLealCoins + "/apiweb/api/comercios/validar_saldo_leal_coins";
+        string generarCodigoLealCoins = urlLealCoins + "/apiweb/api/comercios/generar_codigo_leal_coins";
+        string pagarFacturaLealCoins = urlLealCoins + "/apiweb/api/comercios/pagar_factura_leal_coins";
 
 
         public bool Login(string usuario, string contraseña, out dynamic obj)

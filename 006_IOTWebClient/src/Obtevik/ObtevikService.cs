@@ -104,7 +104,7 @@ namespace IOTWebClient.Obtevik
                     Kilometraje = Kilometraje,
                     Placa = placa,
                     NumeroIdentificador = pIdentificadorWeb,
-                    TipoIdentificador = TipoIdentificador.Chip
+                    TipoIdentificador = ServiceObtevik.TipoIdentificador.Chip
                 });
 
                 if (_autorizacion.IdAutorizacion == -100)
@@ -270,9 +270,9 @@ namespace IOTWebClient.Obtevik
                     IdAutorizacion = Convert.ToInt32(pVenta.numeroAutorizacionOnLine)
                 };
 
-                _ventaObtevik.FormasPago = new FormaPago[]
+                _ventaObtevik.FormasPago = new Data.FormaPago[]
                 {
-                    new FormaPago
+                    new Data.FormaPago
                     {
                         CodigoSAP = 6,
                         Nombre = "Efectivo",

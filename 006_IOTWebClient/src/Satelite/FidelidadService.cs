@@ -22,7 +22,7 @@ namespace IOTWebClient.Satelite
 
                 string cuentaApis = "API_USER";
                 string passApis = "API_PASSWORD";
-                string UrlReverse = "https://fidelidad-api.example/venta/v1.0/venta";
+                string UrlReverse = pUrlSateliteMiles;
                 string authorizationApis = Base64Encode(cuentaApis + ":" + passApis);
 
 
@@ -124,7 +124,7 @@ namespace IOTWebClient.Satelite
                 string fecha = "yyyy-MM-dd HH:mm:ss";
                 string cuentaApis = "API_USER";
                 string passApis = "API_PASSWORD";
-                string UrlReverse = "https://fidelidad-api.example/venta/v1.0/venta";
+                string UrlReverse = pUrlSateliteMiles;
                 string authorizationApis = Base64Encode(cuentaApis + ":" + passApis);
 
 
@@ -255,7 +255,7 @@ namespace IOTWebClient.Satelite
                 string fecha = "yyyy-MM-dd HH:mm:ss";
                 string cuentaApis = "API_USER";
                 string passApis = "API_PASSWORD";
-                string UrlReverse = "https://fidelidad-api.example/venta/v1.0/venta";
+                string UrlReverse = pUrlSateliteMiles;
                 string authorizationApis = Base64Encode(cuentaApis + ":" + passApis);
 
 
@@ -381,7 +381,7 @@ namespace IOTWebClient.Satelite
                 string fecha = "yyyy-MM-dd HH:mm:ss";
                 string cuentaApis = "API_USER";
                 string passApis = "API_PASSWORD";
-                string UrlValidacionVoucher = "https://fidelidad-api.example/validacionvoucher/v1.0/validacionvoucher";
+                string UrlValidacionVoucher = pUrlSateliteMiles;
                 string authorizationApis = Base64Encode(cuentaApis + ":" + passApis);
 
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
@@ -504,7 +504,7 @@ namespace IOTWebClient.Satelite
                 string fecha = "yyyy-MM-dd HH:mm:ss"; 
                 string cuentaApis = "API_USER";
                 string passApis = "API_PASSWORD";
-                string UrlReverse = "https://fidelidad-api.example/venta/v1.0/venta";
+                string UrlReverse = pUrlSateliteMiles;
                 string authorizationApis = Base64Encode(cuentaApis + ":" + passApis);
 
 
