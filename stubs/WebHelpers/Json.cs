@@ -44,11 +44,6 @@ namespace System.Web.Helpers
             result = Json.Envolver(result);
             return true;
         }
-
-        public override IEnumerable<string> GetDynamicMemberNames()
-        {
-            return valores.Keys;
-        }
     }
 
     public class DynamicJsonArray : DynamicObject, IEnumerable<object>
@@ -70,14 +65,8 @@ namespace System.Web.Helpers
             return true;
         }
 
-        public IEnumerator<object> GetEnumerator()
-        {
-            return ((IEnumerable<object>)elementos).GetEnumerator();
-        }
+        public IEnumerator<object> GetEnumerator() { return ((IEnumerable<object>)elementos).GetEnumerator(); }
 
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return elementos.GetEnumerator();
-        }
+        IEnumerator IEnumerable.GetEnumerator() { return elementos.GetEnumerator(); }
     }
 }
