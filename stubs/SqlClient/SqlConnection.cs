@@ -32,14 +32,17 @@ namespace System.Data.SqlClient
         }
 
         public SqlCommand CreateCommand() => new SqlCommand { Connection = this };
-        public SqlTransaction BeginTransaction() => new SqlTransaction(C.BeginTransaction());
-        public SqlTransaction BeginTransaction(IsolationLevel nivel) => new SqlTransaction(C.BeginTransaction(nivel));
+        public SqlTransaction BeginTransaction() => new SqlTransaction(C.BeginTransaction(), this);
+        public SqlTransaction BeginTransaction(IsolationLevel nivel) => new SqlTransaction(C.BeginTransaction(nivel), this);
     }
 
     public sealed class SqlTransaction : IDisposable
     {
         internal readonly MySqlTransaction T;
-        internal SqlTransaction(MySqlTransaction t) { T = t; }
+        readonly SqlConnection conexion;
+        internal SqlTransaction(MySqlTransaction t, SqlConnection c) { T = t; conexion = c; }
+        // As SqlClient: null once committed or rolled back.
+        public SqlConnection Connection => T.Connection == null ? null : conexion;
         public void Commit() => T.Commit();
         public void Rollback() => T.Rollback();
         public void Dispose() => T.Dispose();

@@ -4,7 +4,7 @@ using System.Runtime.Serialization.Json;
 
 namespace IOTControl
 {
-    public static class JsonService
+    internal static class JsonService
     {
         ///<summary>
         /// function for converting the given object to a JSON string
