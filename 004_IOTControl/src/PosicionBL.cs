@@ -13,7 +13,7 @@ namespace IOTControl
 
         /// <summary>
         /// Grados de una posicion (mismas columnas que GradoBL.TraerGrados). horaFelizJson lleva las horas felices
-        /// de pHoraFeliz que aplican al precio del grado (misma FamiliaProducto e IdNivelPrecio)
+        /// de pHoraFeliz que aplican al precio del grado (misma familia de producto e IdNivelPrecio)
         /// </summary>
         public List<Grado> traerProductosPosicion(int idPosicion, DataTable pHoraFeliz)
         {
@@ -37,12 +37,12 @@ namespace IOTControl
                 grado.precio = !row["Precio"].Equals(DBNull.Value) ? Convert.ToDecimal(row["Precio"]) : 0;
                 grado.ColorFondo = Convert.ToString(EstacionBL.Dato(row, "ColorFondo"));
                 grado.ColorEtiqueta = Convert.ToString(EstacionBL.Dato(row, "ColorEtiqueta"));
-                if (pHoraFeliz.Columns.Contains("FamiliaProducto") && pHoraFeliz.Columns.Contains("IdNivelPrecio"))
+                if (pHoraFeliz.Columns.Contains("IdFamiliaProducto") && pHoraFeliz.Columns.Contains("IdNivelPrecio"))
                 {
                     DataTable horasGrado = pHoraFeliz.Clone();
                     foreach (DataRow hora in pHoraFeliz.Rows)
                     {
-                        if (Convert.ToString(hora["FamiliaProducto"]) == grado.familiaProducto && Convert.ToInt32(hora["IdNivelPrecio"]) == grado.idNivelPrecio)
+                        if (Convert.ToString(hora["IdFamiliaProducto"]) == grado.familiaProducto && Convert.ToInt32(hora["IdNivelPrecio"]) == grado.idNivelPrecio)
                         {
                             horasGrado.ImportRow(hora);
                         }
