@@ -14,5 +14,5 @@ if ! listening 1883; then
     listening 1883 || { echo "test.sh: Mosquitto did not start" >&2; exit 1; }
 fi
 [ ! -f scripts/db.sh ] || bash scripts/db.sh
-dotnet build BackEnd.sln -nologo -v q -clp:NoSummary -nodeReuse:false
+dotnet build BackEnd.sln -nologo -v q -clp:NoSummary -nodeReuse:false || { echo "test.sh: build failed" >&2; exit 1; }
 dotnet test tests/Tests.csproj -nologo -nodeReuse:false "$@"
