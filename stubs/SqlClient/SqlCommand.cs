@@ -62,7 +62,7 @@ namespace System.Data.SqlClient
                     using (var r = q.ExecuteReader())
                         while (r.Read()) nueva.Add(new KeyValuePair<string, string>(r.GetString(0), r.GetString(1)));
                 }
-                lock (procedimientos) procedimientos[clave] = nueva;
+                if (nueva.Count > 0) lock (procedimientos) procedimientos[clave] = nueva;
                 return nueva;
             }
             finally { if (abrir) C.Connection.Close(); }
