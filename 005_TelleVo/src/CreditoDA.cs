@@ -726,5 +726,29 @@ namespace TelleVo
                 return false;
             }
         }
+
+        public DataTable traerSaldoOnLine(int pIdEstacion, String pIdentificadorWeb, String pIdTipoIdentificador, String pClaveIdentificador)
+        {
+            try
+            {
+                SqlCommand vlComando = new SqlCommand("IOT_TraerSaldoOnLine", conexion);
+                vlComando.Parameters.AddWithValue("@IdEstacion", pIdEstacion);
+                vlComando.Parameters.AddWithValue("@IdentificadorWeb", pIdentificadorWeb);
+                vlComando.Parameters.AddWithValue("@IdTipoIdentificador", pIdTipoIdentificador);
+                vlComando.Parameters.AddWithValue("@ClaveIdentificador", pClaveIdentificador);
+                vlComando.CommandType = CommandType.StoredProcedure;
+
+                DataSet vlDataSet = new DataSet();
+                SqlDataAdapter vlAdaptador = new SqlDataAdapter(vlComando);
+                vlAdaptador.Fill(vlDataSet, "tabla");
+                conexion.Close();
+                return vlDataSet.Tables[0];
+            }
+            catch (Exception)
+            {
+                conexion.Close();
+                return new DataTable();
+            }
+        }
     }
 }
