@@ -528,6 +528,7 @@ CREATE TABLE IF NOT EXISTS Turno (
   IdTurnoLocal INT,
   NumeroTerminalLocal INT,
   Posiciones VARCHAR(500),
+  SincronizadoBDC BOOLEAN NOT NULL DEFAULT 0,
   KEY IX_Turno (IdEstacion, IdIslero, FechaApertura)
 );
 CREATE TABLE IF NOT EXISTS TurnoPosicion (
@@ -609,6 +610,7 @@ CREATE TABLE IF NOT EXISTS Venta (
   InformacionAdicional VARCHAR(2000),
   Sincronizada BOOLEAN NOT NULL DEFAULT 0,
   SincronizadoStorage BOOLEAN NOT NULL DEFAULT 0,
+  SincronizadoBDC BOOLEAN NOT NULL DEFAULT 0,
   FechaIngreso DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   UNIQUE KEY UX_Venta (IdEstacion, IdVentaLocal),
   KEY IX_Venta_Fecha (IdEstacion, FechaFinal)
@@ -623,6 +625,7 @@ CREATE TABLE IF NOT EXISTS PagoVenta (
   Referencia VARCHAR(200),
   IdAprobacion VARCHAR(100),
   SincronizadoMercadoPago BOOLEAN NOT NULL DEFAULT 0,
+  SincronizadoBDC BOOLEAN NOT NULL DEFAULT 0,
   Fecha DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   KEY IX_PagoVenta (IdEstacion, IdVentaLocal)
 );
@@ -671,3 +674,15 @@ CREATE TABLE IF NOT EXISTS ResolucionPosicion (
   IdPosicion INT NOT NULL,
   PRIMARY KEY (IdResolucionFacturacion, IdPosicion)
 );
+
+-- Codes the program itself uses (EllaLix.insertarIdentificadorPlaca, LogOperacionBL callers, module look-ups)
+INSERT IGNORE INTO TipoIdentificador (IdTipoIdentificador, Nombre, Descripcion) VALUES
+  ('TAG', 'TAG', 'Chip de radiofrecuencia del vehiculo'), ('IBUTT', 'iButton', 'Llave iButton'),
+  ('RF-ID', 'RF-ID', 'Tarjeta RF-ID');
+INSERT IGNORE INTO TipoSistema (IdTipoSistema, TipoSistema) VALUES
+  ('SATE', 'Satelite / LifeMiles'), ('LEAL', 'Leal'), ('CRBA', 'Credibanco');
+INSERT IGNORE INTO TipoOperacionWeb (IdTipoOperacionWeb, TipoOperacionWeb) VALUES
+  ('REDLM', 'Redencion LifeMiles'), ('VOUCH', 'Voucher Satelite'), ('LEALP', 'Leal puntos'), ('LEALC', 'Leal canje'),
+  ('RESCR', 'Respuesta Credibanco'), ('NULCR', 'Anulacion Credibanco');
+INSERT IGNORE INTO ModuloSKY (IdModuloSKY, ModuloSKY) VALUES
+  ('FIDTE', 'Fidelizacion Satelite'), ('LEALP', 'Leal puntos'), ('LEALC', 'Leal canje'), ('MPAGO', 'MercadoPago');
