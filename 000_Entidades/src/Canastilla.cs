@@ -80,6 +80,11 @@ namespace Entidades
         public string TipoFactura { get; set; }
     }
 
+    public class ResolucionPOSModel : ResolucionFacturacion
+    {
+        public int NumeroFactura { get; set; }
+    }
+
     public class LogOperacion
     {
         public int IdEstacion { get; set; }

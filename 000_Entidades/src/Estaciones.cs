@@ -13,6 +13,16 @@ namespace Entidades
         public int IdCorteProgramado { get; set; }
     }
 
+    public class TotalesTurnoModel
+    {
+        public int Posicion { get; set; }
+        public int Grado { get; set; }
+        public string Producto { get; set; }
+        public decimal TotalesIniVolumen { get; set; }
+        public decimal TotalesFinVolumen { get; set; }
+        public decimal DiferenciaTotalesVolumen { get; set; }
+    }
+
     public class ConfiguracionRedSkyModel
     {
         public int IdEstacion { get; set; }

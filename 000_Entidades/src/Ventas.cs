@@ -112,6 +112,30 @@ namespace Entidades
         public bool errorComunicacion { get; set; }
     }
 
+    public class RespuestaValidarClienteCampeon
+    {
+        public bool Confirm { get; set; }
+        public bool errorComunicacion { get; set; }
+        public string mensajePer { get; set; }
+        public string nombreCliente { get; set; }
+        public string puntosDisponibles { get; set; }
+        public string codigoBarras { get; set; }
+    }
+
+    public class RespuestaValidarClientePuntosColombia
+    {
+        public bool Confirm { get; set; }
+        public bool errorComunicacion { get; set; }
+        public string mensajePer { get; set; }
+        public string nombreCliente { get; set; }
+    }
+
+    public class RespuestaRedimirPuntosColombia
+    {
+        public bool Confirm { get; set; }
+        public string mensajePer { get; set; }
+    }
+
     public class FacturaBeagleModel
     {
         public int IdResolucion { get; set; }
