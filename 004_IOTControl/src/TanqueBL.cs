@@ -12,9 +12,9 @@ namespace IOTControl
         public float TraerInventarioGrado(int idEstacion, int idGrado)
         {
             DataSet ds = new TanqueDA().TraerInventarioGrado(idEstacion, idGrado);
-            if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 && !ds.Tables[0].Rows[0].IsNull(0))
+            if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                return Convert.ToSingle(ds.Tables[0].Rows[0][0]);
+                return Convert.ToSingle(EstacionBL.Dato(ds.Tables[0].Rows[0], "Inventario"));
             }
             return 0;
         }
