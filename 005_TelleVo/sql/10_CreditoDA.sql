@@ -88,7 +88,7 @@ BEGIN
   WHERE g.IdGrado = IdGrado AND t.IdEstacion = IdEstacion;
   IF vCod = '00' AND vProducto IS NULL THEN SET vCod = '05', vMsg = 'El grado no existe en la estacion'; END IF;
   IF vCuenta IS NOT NULL THEN
-    SELECT c.SaldoActual, COALESCE(c.IdNivelPrecio, vNivel), cl.Nombre, cl.NIT, cl.InformacionAdicional, tc.IdFormaPago,
+    SELECT c.SaldoActual, COALESCE(NULLIF(c.IdNivelPrecio, 0), vNivel), cl.Nombre, cl.NIT, cl.InformacionAdicional, tc.IdFormaPago,
            COALESCE(v.IdDescuentoClienteEDS, cl.IdDescuentoClienteEDS)
       INTO vSaldo, vNivel, vNombre, vNIT, vInfo, vFormaPago, vDesc
     FROM CuentaClienteEDS c JOIN ClienteEDS cl ON cl.IdClienteEDS = c.IdClienteEDS
