@@ -1,6 +1,6 @@
 #!/bin/bash
 # Starts the back end on 127.0.0.1: MariaDB (schema loaded when empty, scripts/db.sh), Mosquitto,
-# the stand-ins (every executable stubs/*/start.sh, run in the foreground by this script),
+# the stand-ins (every executable stubs/*/start.sh, each in a session of its own), the MQTT listener,
 # fastcgi-mono-server4 for 007_IOTWebService and nginx (config/nginx.conf), then prints the URL.
 #   scripts/start.sh        start (skips what already runs)
 #   scripts/start.sh stop   stop what it started
@@ -11,9 +11,9 @@ RUN=${BACKEND_RUN:-/tmp/backend-run}
 URL=http://127.0.0.1:8080/EllaLix.asmx
 mkdir -p "$RUN"
 
-alive() { [ -f "$RUN/$1.pid" ] && kill -0 "$(cat "$RUN/$1.pid")" 2>/dev/null; }
+alive() { [ -f "$RUN/$1.pid" ] && kill -0 -- "-$(cat "$RUN/$1.pid")" 2>/dev/null; }
 listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
-launch() { # name command...: runs it in its own session, pid in $RUN/name.pid
+launch() { # name command...: runs it in its own session (what it leaves in the background stays in it), id in $RUN/name.pid
     local n=$1; shift
     alive "$n" && return 0
     setsid "$@" >"$RUN/$n.log" 2>&1 </dev/null &
@@ -28,9 +28,13 @@ if [ "$1" = stop ]; then
         rm -f "$f"
         echo "stopped $(basename "$f" .pid)"
     done
+    if [ -f "$RUN/mariadb.started" ]; then
+        mysqladmin --protocol=socket -uroot shutdown && rm -f "$RUN/mariadb.started" && echo "stopped mariadb"
+    fi
     exit 0
 fi
 
+mysqladmin --protocol=socket -uroot ping >/dev/null 2>&1 || touch "$RUN/mariadb.started"
 if [ -x "$ROOT/scripts/db.sh" ]; then "$ROOT/scripts/db.sh"; else echo "scripts/db.sh missing: MariaDB not started" >&2; fi
 
 if ! listening 1883; then
@@ -44,6 +48,7 @@ done
 
 [ -f "$ROOT/007_IOTWebService/bin/IOTWebService.dll" ] || dotnet build "$ROOT/BackEnd.sln"
 launch fastcgi fastcgi-mono-server4 "/applications=/:$ROOT/007_IOTWebService" /socket=tcp:127.0.0.1:9000
+[ ! -f "$ROOT/008_IOTListener/bin/IOTListener.exe" ] || launch iotlistener mono "$ROOT/008_IOTListener/bin/IOTListener.exe" # station packets over MQTT -> MensajeBL
 
 ln -sfn "$ROOT/007_IOTWebService" "$RUN/app"
 alive nginx || nginx -p "$RUN/" -c "$ROOT/config/nginx.conf" -e nginx-error.log
