@@ -1,8 +1,13 @@
 using System;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using System.Web.Hosting;
 using IOTWebService;
+
+// El sistema de configuracion y la base de datos son de todo el proceso: las pruebas corren una a una.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -26,7 +31,13 @@ namespace Tests
         // dentro de una petición con el user agent dado; los parámetros cambian una parte para los casos de rechazo.
         public static EllaLix Servicio(string usuario = "POS1", DateTime? hora = null, string password = null, string agente = AgentePos)
         {
+            // Al leer la peticion, System.Web de Mono cambia el sistema de configuracion por el de un sitio web, que fuera de
+            // un host no encuentra los AppSettings de la prueba: se deja el de la prueba (App.config).
+            FieldInfo sistema = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            object configuracion = sistema.GetValue(null);
             HttpContext.Current = new HttpContext(new PosContext(agente));
+            string leido = HttpContext.Current.Request.ServerVariables["HTTP_USER_AGENT"];
+            sistema.SetValue(null, configuracion);
             string dato1 = (hora ?? DateTime.UtcNow.AddHours(-5)).ToString("yyyyMMddHHmmss");
             return new EllaLix
             {
