@@ -83,6 +83,7 @@ namespace IOTMensajes
 			this.comando = pMensaje.comando;
 			this.mensaje = pMensaje.mensaje;
 			this.idEstacion = pMensaje.idEstacion;
+			this.IDEstacion = int.Parse(pMensaje.idEstacion);
 			this.comandoVeeder = this.mensaje.Substring(posicionInicial, 3);
 			posicionInicial += 3;
 			this.idTanqueSolicitado =int.Parse(this.mensaje.Substring(posicionInicial, 2));

@@ -1,0 +1,43 @@
+// Listener of the packets the stations publish over MQTT: each one goes to MensajeBL.insertarPaquete.
+using System;
+using System.Configuration;
+using System.Threading;
+using EventManager.Argumentos;
+using EventManager.Interfaces;
+using IOTControl;
+using IOTMqtt;
+
+namespace IOTListener
+{
+    class Program : IObserver
+    {
+        static string Ajuste(string clave) => ConfigurationManager.AppSettings[clave];
+
+        public void Update(object sender, EventArgs e)
+        {
+            MensajeMqtt mensaje = (MensajeMqtt)e;
+            try
+            {
+                new MensajeBL(mensaje.mensaje, mensaje.topic).insertarPaquete(Ajuste("pLogMsg"));
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(mensaje.topic + " " + ex.Message);
+            }
+        }
+
+        static void Main()
+        {
+            MQTTBL mqtt = new MQTTBL(Ajuste("mqttServer"), Ajuste("mqttUser"), Ajuste("mqttPass"), Ajuste("mqttSSL"));
+            while (!mqtt.Conectado())
+            {
+                Thread.Sleep(5000);
+                mqtt = new MQTTBL(Ajuste("mqttServer"), Ajuste("mqttUser"), Ajuste("mqttPass"), Ajuste("mqttSSL"));
+            }
+            mqtt.AttachMensajeMqtt(new Program());
+            mqtt.iniciarEscuchaMensajes(Ajuste("mqttTopic"));
+            Console.WriteLine("Escuchando " + Ajuste("mqttTopic"));
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
