@@ -64,7 +64,7 @@ namespace Tests
         // Veeder-Root answers as the station forwards them (floats as IEEE-754 hex).
         const string Inventario = "AT+RV;Di20100;002612101230" +
             "011000007459C4400459BF000459C3C00449608004128000041C8000041F00000" +
-            "022000007459C4000459BF000044FA000044BB80000000000041C0000000000000&&ABCD;#";
+            "02200000745FA000045F9B00044FA000044BB80000000000041C0000000000000&&ABCD;#";
         const string Descargue = "AT+RV;Di20C01;012612101230011012612100800261210084" +
             "50A453B8000453AE00040A0000041C00000460CA000460C780040C0000041BC00004448000044ED9800;#";
         const string Venta = "AT+RA;P2;10/12/26;12:30:00;G1;D9500;T2;D19000;D2;D19000;ABC123;;;;10/12/26;12:25:00;D1000;D100;D20000;D102;1-1F;;#";
@@ -131,24 +131,24 @@ namespace Tests
         {
             int id = 1204;
             Estacion(id);
-            var escucha = Process.Start(new ProcessStartInfo("mono", Path.Combine(Raiz(), "008_IOTListener/bin/IOTListener.exe"))
+            var escucha = Process.Start(new ProcessStartInfo("mono", $"\"{Raiz()}/008_IOTListener/bin/IOTListener.exe\" M{id}/+/+")
             { UseShellExecute = false, RedirectStandardOutput = true });
             try
             {
                 var linea = Task.Run(() => escucha.StandardOutput.ReadLine());
                 Assert.Same(linea, await Task.WhenAny(linea, Task.Delay(30000))); // "Escuchando <topic>"
                 var mqtt = new MQTTBL("127.0.0.1", "", "", "0");
-                Assert.Equal("", mqtt.publicar($"EDS/br{id}/D{id}", "AT+R0;P1;D3;#", 1));
-                Assert.Equal("", mqtt.publicar($"EDS/br{id}/D{id}", Venta, 1));
-                Assert.Equal("", mqtt.publicar($"EDS/br{id}/VR{id}", Inventario, 1));
-                Assert.Equal("", mqtt.publicar($"EDS/br{id}/VR{id}", Descargue, 1));
+                Assert.Equal("", mqtt.publicar($"M{id}/br{id}/D{id}", "AT+R0;P1;D3;#", 1));
+                Assert.Equal("", mqtt.publicar($"M{id}/br{id}/D{id}", Venta, 1));
+                Assert.Equal("", mqtt.publicar($"M{id}/br{id}/VR{id}", Inventario, 1));
+                Assert.Equal("", mqtt.publicar($"M{id}/br{id}/VR{id}", Descargue, 1));
                 string consulta = $@"SELECT CONCAT((SELECT COUNT(*) FROM Paquete WHERE Topic = '{id}'),
                     (SELECT IdEstadoPosicion FROM Posicion WHERE IdPosicion = {id}1), (SELECT COUNT(*) FROM Venta WHERE IdEstacion = {id}),
                     (SELECT COUNT(*) FROM AlturasTanque WHERE IdTanque IN ({id}1, {id}2)), (SELECT COUNT(*) FROM DescargueTanque WHERE IdTanque = {id}1))";
                 for (int i = 0; i < 40 && Convert.ToString(Sql(consulta)) != "43121"; i++) Thread.Sleep(250);
                 Assert.Equal("43121", Convert.ToString(Sql(consulta)));
                 Assert.Equal(19000, Num($"SELECT Dinero FROM Venta WHERE IdEstacion = {id} AND NumeroPosicionLocal = 2"));
-                Assert.Equal(5000.5m, Convert.ToDecimal(Sql($"SELECT Volumen FROM AlturasTanque WHERE IdTanque = {id}1")));
+                Assert.Equal("5000.500 1200.250 8000.000 10000.000", Sql($"SELECT CONCAT(a.Volumen, ' ', a.Altura, ' ', b.Volumen, ' ', b.VolumenTanque) FROM AlturasTanque a, AlturasTanque b WHERE a.IdTanque = {id}1 AND b.IdTanque = {id}2"));
                 Assert.Equal(9000, Num($"SELECT VolumenFinal FROM DescargueTanque WHERE IdTanque = {id}1"));
             }
             finally { escucha.Kill(); }

@@ -26,8 +26,9 @@ namespace IOTListener
             }
         }
 
-        static void Main()
+        static void Main(string[] args)
         {
+            string topic = args.Length > 0 ? args[0] : Ajuste("mqttTopic");
             MQTTBL mqtt = new MQTTBL(Ajuste("mqttServer"), Ajuste("mqttUser"), Ajuste("mqttPass"), Ajuste("mqttSSL"));
             while (!mqtt.Conectado())
             {
@@ -35,8 +36,8 @@ namespace IOTListener
                 mqtt = new MQTTBL(Ajuste("mqttServer"), Ajuste("mqttUser"), Ajuste("mqttPass"), Ajuste("mqttSSL"));
             }
             mqtt.AttachMensajeMqtt(new Program());
-            mqtt.iniciarEscuchaMensajes(Ajuste("mqttTopic"));
-            Console.WriteLine("Escuchando " + Ajuste("mqttTopic"));
+            mqtt.iniciarEscuchaMensajes(topic);
+            Console.WriteLine("Escuchando " + topic);
             Thread.Sleep(Timeout.Infinite);
         }
     }
