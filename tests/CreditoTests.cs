@@ -135,7 +135,7 @@ namespace Tests
             Restriccion(1410, valorMes: 100000);
             RespuestaAutorizacionOnLine primera = Autorizar(1410);
             Assert.Equal(100000m, primera.dineroAutorizado);
-            Sql($"INSERT INTO Venta (IdEstacion, IdVentaLocal, Dinero, Volumen, IdAutorizacionOnLine) VALUES (1410, 1, 80000, 8, {primera.NumeroAutorizacionOnLine})");
+            Sql($"INSERT INTO Venta (IdEstacion, IdVentaLocal, Dinero, Volumen, NumeroAutorizacionOnLine) VALUES (1410, 1, 80000, 8, '{primera.NumeroAutorizacionOnLine}')");
             RespuestaAutorizacionOnLine r = Autorizar(1410);
             Assert.Equal(new object[] { true, 20000m, 1, 80000m }, new object[] { r.autorizado, r.dineroAutorizado, r.visitaMes, r.dinMes });
         }

@@ -101,13 +101,13 @@ BEGIN
            r.ValorSemana, r.ValorMes
       INTO vRestr, vVisDia, vVisSem, vVisMes, vPorVol, vLimVis, vLimSem, vLimMes
     FROM RestriccionVehiculo r WHERE r.IdPropietarioEDS = vPropId AND r.Placa = vPlaca AND r.Activa = 1 LIMIT 1;
-    -- what the vehicle has used: approved authorisations and the sales made with them
+    -- what the vehicle has used: approved authorisations and the sales made with them (the POS sends the number)
     SELECT COUNT(CASE WHEN a.FechaSolicitud >= CURDATE() THEN 1 END), COUNT(CASE WHEN a.FechaSolicitud >= vIniSem THEN 1 END),
            COUNT(CASE WHEN a.FechaSolicitud >= vIniMes THEN 1 END),
            COALESCE(SUM(CASE WHEN a.FechaSolicitud >= vIniSem THEN IF(vPorVol, ve.Volumen, ve.Dinero) END), 0),
            COALESCE(SUM(CASE WHEN a.FechaSolicitud >= vIniMes THEN IF(vPorVol, ve.Volumen, ve.Dinero) END), 0)
       INTO vNDia, vNSem, vNMes, vConSem, vConMes
-    FROM AutorizacionOnLine a LEFT JOIN Venta ve ON ve.IdAutorizacionOnLine = a.IdAutorizacionOnLine
+    FROM AutorizacionOnLine a LEFT JOIN Venta ve ON ve.IdEstacion = a.IdEstacion AND ve.NumeroAutorizacionOnLine = a.NumeroAutorizacionOnLine
     WHERE a.IdCuentaCliente = vCuenta AND a.Placa = vPlaca AND a.IdEstadoAutorizacion = 'AUTOR'
       AND a.FechaSolicitud >= LEAST(vIniSem, vIniMes);
     SET vModo = IF(vRestr IS NULL, 0, IF(vPorVol, 2, 1));

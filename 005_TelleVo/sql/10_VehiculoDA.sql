@@ -82,11 +82,11 @@ BEGIN
        AND a.IdEstadoAutorizacion = 'AUTOR' AND a.FechaSolicitud >= vIniSem) AS AcumuladoVisitasSemana,
     (SELECT COUNT(*) FROM AutorizacionOnLine a WHERE a.IdCuentaCliente = v.IdCuentaCliente AND a.Placa = v.Placa
        AND a.IdEstadoAutorizacion = 'AUTOR' AND a.FechaSolicitud >= vIniMes) AS AcumuladoVisitasMes,
-    (SELECT COALESCE(SUM(ve.Dinero), 0) FROM AutorizacionOnLine a JOIN Venta ve ON ve.IdAutorizacionOnLine = a.IdAutorizacionOnLine
+    (SELECT COALESCE(SUM(ve.Dinero), 0) FROM AutorizacionOnLine a JOIN Venta ve ON ve.IdEstacion = a.IdEstacion AND ve.NumeroAutorizacionOnLine = a.NumeroAutorizacionOnLine
        WHERE a.IdCuentaCliente = v.IdCuentaCliente AND a.Placa = v.Placa AND a.FechaSolicitud >= CURDATE()) AS AcumuladoValorDia,
-    (SELECT COALESCE(SUM(ve.Dinero), 0) FROM AutorizacionOnLine a JOIN Venta ve ON ve.IdAutorizacionOnLine = a.IdAutorizacionOnLine
+    (SELECT COALESCE(SUM(ve.Dinero), 0) FROM AutorizacionOnLine a JOIN Venta ve ON ve.IdEstacion = a.IdEstacion AND ve.NumeroAutorizacionOnLine = a.NumeroAutorizacionOnLine
        WHERE a.IdCuentaCliente = v.IdCuentaCliente AND a.Placa = v.Placa AND a.FechaSolicitud >= vIniSem) AS AcumuladoValorSemana,
-    (SELECT COALESCE(SUM(ve.Dinero), 0) FROM AutorizacionOnLine a JOIN Venta ve ON ve.IdAutorizacionOnLine = a.IdAutorizacionOnLine
+    (SELECT COALESCE(SUM(ve.Dinero), 0) FROM AutorizacionOnLine a JOIN Venta ve ON ve.IdEstacion = a.IdEstacion AND ve.NumeroAutorizacionOnLine = a.NumeroAutorizacionOnLine
        WHERE a.IdCuentaCliente = v.IdCuentaCliente AND a.Placa = v.Placa AND a.FechaSolicitud >= vIniMes) AS AcumuladoValorMes,
     IOT_PermiteFamilia(r.IdRestriccionVehiculo, 'CORR') AS CORR, IOT_PermiteFamilia(r.IdRestriccionVehiculo, 'DIES') AS DIES,
     IOT_PermiteFamilia(r.IdRestriccionVehiculo, 'EXTR') AS EXTR, IOT_PermiteFamilia(r.IdRestriccionVehiculo, 'PLUS') AS PLUS,
