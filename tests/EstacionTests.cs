@@ -43,7 +43,8 @@ namespace Tests
                 DELETE FROM RecursoRolEstacion WHERE IdEstacion = {eds}; DELETE FROM SubRecursoRolEstacion WHERE IdEstacion = {eds};
                 DELETE FROM Identificador WHERE IdPropietarioEDS = {eds}; DELETE FROM PropietarioEDS WHERE NIT LIKE 'T{eds}-%';
                 DELETE FROM Isla WHERE IdEstacion = {eds}; DELETE FROM Tanque WHERE IdEstacion = {eds};
-                DELETE FROM PrecioProducto WHERE IdEstacion = {eds}; DELETE FROM Terminal WHERE IdEstacion = {eds};
+                DELETE FROM PrecioProducto WHERE IdEstacion = {eds}; DELETE FROM PrecioProductoProgramado WHERE IdEstacion = {eds};
+                DELETE FROM ParametrosRecibo WHERE IdEstacion = {eds}; DELETE FROM Terminal WHERE IdEstacion = {eds};
                 DELETE FROM Islero WHERE IdEstacion = {eds}; DELETE FROM EstacionModuloSKY WHERE IdEstacion = {eds};
                 DELETE FROM FormaPagoEstacion WHERE IdEstacion = {eds}; DELETE FROM Datafono WHERE IdEstacion = {eds};
                 DELETE FROM UsuarioCredibanco WHERE IdEstacion = {eds}; DELETE FROM RolEstacion WHERE IdEstacion = {eds};
@@ -252,6 +253,20 @@ namespace Tests
             Grado g = grados.TraerGrado(grado.idGrado);
             Assert.Equal(new object[] { 2, "D1006D", 15000m }, new object[] { g.numeroGradoLocal, g.idDispensador, g.precio });
             Assert.Equal(3, grados.TraerGrados(1006).Count);
+        }
+
+        // Sin BL (DA del sitio de administracion): el precio programado vencido y el pie del recibo llegan al POS
+        [Fact]
+        public void L6_PrecioProgramadoYReciboLleganAlPos()
+        {
+            Estacion(1010);
+            new TelleVo.PrecioProductoProgramadoDA().InsertarPrecioProductoProgramado(DateTime.Now.AddMinutes(-1), 15900m, "F1010", 1, 1010, 7);
+            new TelleVo.PrecioProductoProgramadoDA().InsertarPrecioProductoProgramado(DateTime.Now.AddDays(1), 17000m, "F1010", 1, 1010, 7);
+            Assert.True(new TelleVo.EstacionDA().actualizarPreciosProductoProgramados(null));
+            Assert.Equal(1, new TelleVo.ParametrosReciboDA().InsertarParametrosRecibo(1010, "EDS 1010", "Gracias"));
+            EllaLix ws = PosContext.Servicio();
+            Assert.Equal(15900m, ws.traerDispensadoresEstacion(1010, "IMEI1010")[0].posicionesList[0].gradoList[0].precio);
+            Assert.Equal("Gracias", ws.traerEstacion(1010).PieDePaginaRecibo);
         }
 
         [Fact]
