@@ -92,17 +92,19 @@ namespace Tests
             int id = 1202;
             Estacion(id);
             var ws = PosContext.Servicio();
-            var venta = new VentaBeagleModel
+            Func<VentaBeagleModel> venta = () => new VentaBeagleModel
             {
                 MacDispensador = "D" + id, posicion = 1, manguera = 1, precio = 9500, cantidad = 2, valor = 19000, tipoPreset = "V", valorpreset = 19000,
                 placa = "", fechaIniVenta = "10/12/26 08:00:00", fechaFinVenta = "10/12/26 08:03:00", idVentaLocal = 7,
                 cantidadInicial = 100, cantidadFinal = 102, valorInicial = 1000, valorFinal = 20000
             };
-            Assert.NotEqual("ERROR", ws.insertarVentaBeagle(venta));
-            int idVenta = Num($"SELECT IdVenta FROM Venta WHERE IdEstacion = {id} AND IdVentaLocal = 7 AND Dinero = 19000");
+            string idVentaLocal = ws.insertarVentaBeagle(venta());
+            Assert.Equal("7", idVentaLocal);
+            Assert.Equal("7", ws.insertarVentaBeagle(venta())); // sent twice: the same sale
             Assert.Equal("7", ws.traerIdVentaLocal(id));
             int idResolucion = Num($"SELECT IdResolucionFacturacion FROM ResolucionFacturacion WHERE IdEstacion = {id}");
-            Assert.NotEqual("ERROR", ws.insertarFacturaBeagle(new FacturaBeagleModel { IdResolucion = idResolucion, Factura = 15, Venta = idVenta }));
+            Assert.NotEqual("ERROR", ws.insertarFacturaBeagle(new FacturaBeagleModel { IdResolucion = idResolucion, Factura = 15, Venta = int.Parse(idVentaLocal) }));
+            Assert.Equal(19000, Num($"SELECT v.Dinero FROM Factura f JOIN Venta v ON v.IdVenta = f.IdVenta WHERE f.IdResolucionFacturacion = {idResolucion} AND f.NumeroFactura = 15"));
             Assert.Throws<SoapException>(() => ws.insertarFacturaBeagle(new FacturaBeagleModel { Venta = 0 }));
         }
 
