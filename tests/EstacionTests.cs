@@ -16,12 +16,6 @@ namespace Tests
     // L8 isleros, L9 propietarios, roles y recursos. Cada prueba usa su propia estacion (y propietario) 1000-1099.
     public class EstacionTests
     {
-        // Tras el primer HttpContext, Mono lee la configuracion de la web: CanastillaTests devuelve la del cliente (App.config)
-        static EstacionTests()
-        {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CanastillaTests).TypeHandle);
-        }
-
         static object Sql(string sql)
         {
             using (var c = new MySqlConnection(ConfigurationManager.AppSettings["conn"]))
