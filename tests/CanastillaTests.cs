@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
-using System.Reflection;
 using System.Web.Services.Protocols;
 using Entidades;
 using IOTControl;
@@ -15,29 +14,22 @@ namespace Tests
     // Cada prueba usa su propia estacion (y propietario) 1101-1199 y borra antes lo que dejo una corrida anterior.
     public class CanastillaTests
     {
-        // En Mono el primer HttpContext cambia (una vez) la configuracion por la web, que fuera de un sitio no halla conn:
-        // se devuelve la del cliente (App.config). Deberia ir en PosContext.Servicio.
-        static CanastillaTests()
-        {
-            PosContext.Servicio();
-            Type cm = typeof(ConfigurationManager);
-            cm.GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new[] { Activator.CreateInstance(cm.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
-        }
-
-        static void Sql(string sql)
+        static int Sql(string sql)
         {
             using (var c = new MySqlConnection(ConfigurationManager.AppSettings["conn"]))
             {
                 c.Open();
-                new MySqlCommand(sql, c).ExecuteNonQuery();
+                return Convert.ToInt32(new MySqlCommand(sql, c).ExecuteScalar() ?? 0);
             }
         }
 
-        // Estacion eds del propietario eds, islas 1 y 2, posicion eds (isla 2) e islero eds.
-        static void Estacion(int eds)
+        // Posicion (isla 2) de la estacion eds.
+        static int Posicion(int eds) => Sql($"SELECT IdPosicion FROM Posicion WHERE IdDispensador = 'SHOP{eds}'");
+
+        // Estacion eds del propietario eds, islas 1 y 2, una posicion en la isla 2 y un islero (devuelve su id).
+        static int Estacion(int eds)
         {
-            Sql($@"DELETE d FROM DetalleVentaCanastilla d JOIN VentaCanastilla v USING (IdVentaCanastilla) WHERE v.IdEstacion = {eds};
+            return Sql($@"DELETE d FROM DetalleVentaCanastilla d JOIN VentaCanastilla v USING (IdVentaCanastilla) WHERE v.IdEstacion = {eds};
                 DELETE g FROM PagoVentaCanastilla g JOIN VentaCanastilla v USING (IdVentaCanastilla) WHERE v.IdEstacion = {eds};
                 DELETE FROM VentaCanastilla WHERE IdEstacion = {eds};
                 DELETE m FROM MovimientoBodega m JOIN Bodega b USING (IdBodega) WHERE b.IdEstacion = {eds};
@@ -46,7 +38,7 @@ namespace Tests
                 DELETE FROM ProductoCanastilla WHERE IdPropietarioEDS = {eds};
                 DELETE FROM CategoriaProductoCanastilla WHERE IdPropietarioEDS = {eds};
                 DELETE FROM ResolucionFacturacion WHERE IdEstacion = {eds};
-                DELETE FROM Posicion WHERE IdPosicion = {eds}; DELETE FROM Dispensador WHERE IdDispensador = 'SHOP{eds}';
+                DELETE FROM Posicion WHERE IdDispensador = 'SHOP{eds}'; DELETE FROM Dispensador WHERE IdDispensador = 'SHOP{eds}';
                 DELETE FROM Isla WHERE IdEstacion = {eds}; DELETE FROM Islero WHERE IdEstacion = {eds};
                 DELETE FROM Estacion WHERE IdEstacion = {eds}; DELETE FROM PropietarioEDS WHERE IdPropietarioEDS = {eds};
                 INSERT INTO PropietarioEDS (IdPropietarioEDS, NombrePropietario) VALUES ({eds}, 'Tienda {eds}');
@@ -54,9 +46,10 @@ namespace Tests
                 INSERT INTO Isla (IdEstacion, NumeroIslaLocal) VALUES ({eds}, 1), ({eds}, 2);
                 INSERT INTO Dispensador (IdDispensador, IdIsla, NumeroDispensadorLocal)
                   SELECT 'SHOP{eds}', i.IdIsla, 1 FROM Isla i WHERE i.IdEstacion = {eds} AND i.NumeroIslaLocal = 2;
-                INSERT INTO Posicion (IdPosicion, IdDispensador, NumeroPosicionLocal) VALUES ({eds}, 'SHOP{eds}', 3);
-                INSERT INTO Islero (IdIslero, IdEstacion, Cedula, Nombres, Apellidos) VALUES ({eds}, {eds}, '{eds}', 'Ana', 'Tienda');
-                INSERT IGNORE INTO FormaPago (IdFormaPago, FormaPago) VALUES ('EFE', 'Efectivo'), ('TDEB', 'Tarjeta debito');");
+                INSERT INTO Posicion (IdDispensador, NumeroPosicionLocal) VALUES ('SHOP{eds}', 3);
+                INSERT INTO Islero (IdEstacion, Cedula, Nombres, Apellidos) VALUES ({eds}, '{eds}', 'Ana', 'Tienda');
+                INSERT IGNORE INTO FormaPago (IdFormaPago, FormaPago) VALUES ('EFE', 'Efectivo'), ('TDEB', 'Tarjeta debito');
+                SELECT IdIslero FROM Islero WHERE IdEstacion = {eds};");
         }
 
         static int Producto(int eds, string codigo, decimal precio, bool control = true) =>
@@ -80,7 +73,7 @@ namespace Tests
         [Fact]
         public void W17_VentaCanastillaConPagosBajaStockYSeLee()
         {
-            Estacion(1101);
+            int islero = Estacion(1101);
             int agua = Producto(1101, "1101001", 2500), pan = Producto(1101, "1101002", 1000);
             int[] bodegas = Bodegas(1101, agua, 50, 10);
             new CanastillaBL().InsertarResolucionFacturacion(new ResolucionFacturacion { IdEstacion = 1101, NumeroDocumento = "187601101", FechaInicio = DateTime.Today.AddDays(-1), FechaFin = DateTime.Today.AddYears(1), RangoInicial = 500, RangoFinal = 900, Prefijo = "TS", Activa = true }, new LogOperacion { IdUsuario = 7 });
@@ -92,7 +85,7 @@ namespace Tests
             var venta = new VentaCanastilla
             {
                 idEstacion = 1101, fechaVenta = DateTime.Now, nit = "222222", cliente = "Consumidor", valorBruto = 6000, impuesto = 958, valorNeto = 6000,
-                idIslero = 1101, fechaInicioTurno = DateTime.Now.AddHours(-1), fechaInicioTurnoCerrada = DateTime.Now.AddHours(-9), numeroIslaLocal = 2, numeroPosicionLocal = 3,
+                idIslero = islero, fechaInicioTurno = DateTime.Now.AddHours(-1), fechaInicioTurnoCerrada = DateTime.Now.AddHours(-9), numeroIslaLocal = 2, numeroPosicionLocal = 3,
                 detalleVentaCanastilla = new List<DetalleVentaCanastilla> {
                     new DetalleVentaCanastilla { idProductoCanastilla = agua, precioUnitario = 2500, impuesto = 798, cantidad = 2, total = 5000 },
                     new DetalleVentaCanastilla { idProductoCanastilla = pan, precioUnitario = 1000, impuesto = 160, cantidad = 1, total = 1000 } }
@@ -125,8 +118,8 @@ namespace Tests
             Assert.False(global);
             Assert.Equal(50, ws.TraerInventarioProducto(agua, 1102, 1, out global));
             Assert.Equal(54, ws.TraerInvGeneralProducto(agua, 1102));
-            Assert.Equal(4, ws.TraerInventarioProductoPorPosicion(agua, 1102, 1102, 3));
-            Assert.Equal(0, ws.TraerInventarioProductoPorPosicion(agua, 1102, 1102, 60));
+            Assert.Equal(4, ws.TraerInventarioProductoPorPosicion(agua, 1102, Posicion(1102), 3));
+            Assert.Equal(0, ws.TraerInventarioProductoPorPosicion(agua, 1102, Posicion(1102), 60));
         }
 
         // Reglas de BodegaBL.TraerInventarioProductoPorPosicion: la bodega de la isla de la posicion primero, luego la principal.
@@ -140,7 +133,7 @@ namespace Tests
             Estacion(1103);
             int agua = Producto(1103, "1103001", 2500, control);
             Bodegas(1103, agua, 50, 4, invGlobal);
-            Assert.Equal(esperado, new BodegaBL().TraerInventarioProductoPorPosicion(agua, 1103, 1103, cantidad));
+            Assert.Equal(esperado, new BodegaBL().TraerInventarioProductoPorPosicion(agua, 1103, Posicion(1103), cantidad));
         }
 
         [Fact]
@@ -207,12 +200,12 @@ namespace Tests
         [Fact]
         public void L3_ConsultasYCambiosDeVentasCanastilla()
         {
-            Estacion(1106);
+            int islero = Estacion(1106);
             int agua = Producto(1106, "1106001", 2500);
-            Sql(@"INSERT INTO VentaCanastilla (IdVentaCanastilla, IdEstacion, Fecha, Nit, Cliente, ValorBruto, ValorNeto, IdIslero, NumeroIslaLocal, Recibo)
-                  VALUES (110601, 1106, NOW() - INTERVAL 2 DAY, '1', 'A', 2500, 2500, 1106, 1, 11), (110602, 1106, NOW(), '2', 'B', 5000, 5000, 1106, 2, 12);
+            Sql($@"INSERT INTO VentaCanastilla (IdVentaCanastilla, IdEstacion, Fecha, Nit, Cliente, ValorBruto, ValorNeto, IdIslero, NumeroIslaLocal, Recibo)
+                  VALUES (110601, 1106, NOW() - INTERVAL 2 DAY, '1', 'A', 2500, 2500, {islero}, 1, 11), (110602, 1106, NOW(), '2', 'B', 5000, 5000, {islero}, 2, 12);
                   INSERT INTO DetalleVentaCanastilla (IdVentaCanastilla, IdProductoCanastilla, PrecioUnitario, Cantidad, Total)
-                  VALUES (110601, " + agua + ", 2500, 1, 2500), (110602, " + agua + ", 2500, 1, 2500), (110602, " + agua + ", 2500, 1, 2500);");
+                  VALUES (110601, {agua}, 2500, 1, 2500), (110602, {agua}, 2500, 1, 2500), (110602, {agua}, 2500, 1, 2500);");
             var bl = new CanastillaBL();
             List<VentaCanastilla> ultimas = bl.TraerUltimasVentasCanastillaPorEstacion(1106, null, null, DateTime.MinValue, DateTime.MaxValue);
             Assert.Equal(new[] { 110602, 110601 }, ultimas.Select(v => v.idVentaCanastilla));
