@@ -254,8 +254,8 @@ namespace Tests
         public void L6_PrecioProgramadoYReciboLleganAlPos()
         {
             Estacion(1010);
-            new TelleVo.PrecioProductoProgramadoDA().InsertarPrecioProductoProgramado(DateTime.Now.AddMinutes(-1), 15900m, "F1010", 1, 1010, 7);
-            new TelleVo.PrecioProductoProgramadoDA().InsertarPrecioProductoProgramado(DateTime.Now.AddDays(1), 17000m, "F1010", 1, 1010, 7);
+            new TelleVo.PrecioProductoProgramadoDA().InsertarPrecioProductoProgramado(DateTime.Now.AddDays(-1), 15900m, "F1010", 1, 1010, 7);
+            new TelleVo.PrecioProductoProgramadoDA().InsertarPrecioProductoProgramado(DateTime.Now.AddDays(2), 17000m, "F1010", 1, 1010, 7);
             Assert.True(new TelleVo.EstacionDA().actualizarPreciosProductoProgramados(null));
             Assert.Equal(1, new TelleVo.ParametrosReciboDA().InsertarParametrosRecibo(1010, "EDS 1010", "Gracias"));
             EllaLix ws = PosContext.Servicio();
