@@ -7,7 +7,7 @@
 ALTER TABLE Venta ADD COLUMN IF NOT EXISTS Nit VARCHAR(30);
 ALTER TABLE Venta ADD COLUMN IF NOT EXISTS NombreCliente VARCHAR(200);
 ALTER TABLE Venta ADD COLUMN IF NOT EXISTS DireccionCliente VARCHAR(200);
-ALTER TABLE Venta ADD COLUMN IF NOT EXISTS Recuperada BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Venta ADD COLUMN IF NOT EXISTS EsRecuperada BOOLEAN NOT NULL DEFAULT 0;
 ALTER TABLE Venta ADD COLUMN IF NOT EXISTS IdVentaOriginal INT;
 ALTER TABLE Venta ADD COLUMN IF NOT EXISTS SincronizadoAutogas BOOLEAN NOT NULL DEFAULT 0;
 -- A payment's origin: points redeemed for it (loyalty), card network that approved it
@@ -18,6 +18,13 @@ ALTER TABLE PagoVentaCanastilla ADD COLUMN IF NOT EXISTS Redencion BOOLEAN NOT N
 ALTER TABLE PagoVentaCanastilla ADD COLUMN IF NOT EXISTS Anulado BOOLEAN NOT NULL DEFAULT 0;
 ALTER TABLE ResolucionFacturacion ADD COLUMN IF NOT EXISTS FechaCreacion DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP;
 ALTER TABLE Corte ADD COLUMN IF NOT EXISTS FechaReporte DATETIME;
+
+-- Kind of a sale: cash unless its programming says otherwise (EFEC), converted or authorised on credit (CRED)
+CREATE TABLE IF NOT EXISTS TipoTransaccion (
+  IdTipoTransaccion VARCHAR(10) PRIMARY KEY,
+  Nombre VARCHAR(100) NOT NULL
+);
+INSERT IGNORE INTO TipoTransaccion (IdTipoTransaccion, Nombre) VALUES ('EFEC', 'Contado'), ('CRED', 'Credito');
 
 -- Programming of a sale by the POS (preset, plate, credit and loyalty data): the sale that follows carries the
 -- same (IdEstacion, NumeroTerminalLocal, IdProgramacionTerminal); presets from MQTT have no terminal

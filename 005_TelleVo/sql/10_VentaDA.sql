@@ -12,9 +12,10 @@ SELECT v.IdVenta, v.IdVentaLocal, v.IdVentaLocal AS Recibo, v.IdEstacion, v.IdDi
        v.NumeroAutorizacionOnLine, v.IdAutorizacionOnLine, v.Placa, v.Kilometraje, v.IdProgramacionTerminal,
        v.NumeroTerminalLocal, v.IdEstadoTransaccionPago, v.InformacionAdicional, v.Nit, v.NombreCliente,
        v.DireccionCliente, (SELECT MAX(f.NumeroFactura) FROM Factura f WHERE f.IdVenta = v.IdVenta AND f.Anulada = 0)
-         AS NumeroFactura, v.Recuperada, v.Sincronizada, v.FechaIngreso,
-       t.IdProducto, pr.IdFamiliaProducto, pr.Nombre AS NombreProducto
+         AS NumeroFactura, v.EsRecuperada, v.Sincronizada, v.FechaIngreso,
+       t.IdProducto, pr.IdFamiliaProducto, pr.Nombre AS NombreProducto, tt.Nombre AS NombreTipoTransaccion
 FROM Venta v
+LEFT JOIN TipoTransaccion tt ON tt.IdTipoTransaccion = v.IdTipoTransaccion
 LEFT JOIN Grado g ON g.IdGrado = v.IdGrado
 LEFT JOIN Tanque t ON t.IdTanque = g.IdTanque
 LEFT JOIN Producto pr ON pr.IdProducto = t.IdProducto
@@ -128,7 +129,7 @@ BEGIN
   ORDER BY v.FechaFinal;
   SELECT pv.IdVentaLocal, pv.IdFormaPago AS idFormaPago, pv.Valor AS valor
   FROM PagoVenta pv JOIN Venta v ON v.IdEstacion = pv.IdEstacion AND v.IdVentaLocal = pv.IdVentaLocal
-  WHERE v.IdEstacion = IdEstacion AND v.IdIslero = IdIslero AND v.FechaInicioTurno = FechaApertura;
+  WHERE v.IdEstacion = IdEstacion AND v.IdIslero = IdIslero AND v.FechaInicioTurno = FechaApertura AND pv.Anulado = 0;
   SELECT COALESCE(SUM(c.Billetes), 0) AS billetes, COALESCE(SUM(c.Monedas), 0) AS monedas
   FROM ConsignacionTurno c WHERE c.IdEstacion = IdEstacion AND c.IdIslero = IdIslero AND c.FechaInicioTurno = FechaApertura;
   SELECT v.IdFamiliaProducto, MAX(v.Precio) AS Precio, SUM(v.Volumen) AS Volumen, SUM(v.Dinero) AS Dinero,
@@ -211,6 +212,438 @@ BEGIN
   END IF;
   UPDATE PagoVenta pv SET pv.IdAprobacion = idAprobacion, pv.Valor = valor
   WHERE pv.IdEstacion = idEstacion AND pv.IdVentaLocal = idVentaLocal AND pv.IdFormaPago = idFormaPago;
+END $$
+
+-- Sale data corrected from the back office
+DROP PROCEDURE IF EXISTS IOT_ActualizarKilometrajeVenta $$
+CREATE PROCEDURE IOT_ActualizarKilometrajeVenta(IN Idventa INT, IN Kilometraje INT, OUT Resultado INT)
+BEGIN
+  SELECT COUNT(*) INTO Resultado FROM Venta v WHERE v.IdVenta = Idventa;
+  UPDATE Venta v SET v.Kilometraje = Kilometraje WHERE v.IdVenta = Idventa;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_ActualizarPlacaVenta $$
+CREATE PROCEDURE IOT_ActualizarPlacaVenta(IN IdVenta INT, IN Placa VARCHAR(20), OUT Resultado INT)
+BEGIN
+  SELECT COUNT(*) INTO Resultado FROM Venta v WHERE v.IdVenta = IdVenta;
+  UPDATE Venta v SET v.Placa = Placa WHERE v.IdVenta = IdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_ActualizarDatosVenta $$
+CREATE PROCEDURE IOT_ActualizarDatosVenta(IN IdVenta INT, IN PPU DOUBLE, IN Volumen DOUBLE, IN Dinero DOUBLE,
+  IN Descuento DOUBLE, IN DineroNeto DOUBLE, OUT Resultado INT)
+BEGIN
+  SELECT COUNT(*) INTO Resultado FROM Venta v WHERE v.IdVenta = IdVenta;
+  UPDATE Venta v SET v.Precio = PPU, v.Volumen = Volumen, v.Dinero = Dinero, v.Descuento = Descuento, v.DineroNeto = DineroNeto
+  WHERE v.IdVenta = IdVenta;
+END $$
+
+-- Self-check report: per day, position and grade, what the sales dispensed against what the totalizers moved
+DROP PROCEDURE IF EXISTS IOT_TraerReporteAutoverficacion $$
+CREATE PROCEDURE IOT_TraerReporteAutoverficacion(IN IdEstacion INT, IN FechaInicio DATETIME, IN FechaFin DATETIME)
+BEGIN
+  SELECT DATE(v.FechaFinal) AS Fecha, v.NumeroPosicionLocal, v.NumeroGradoLocal, MIN(v.NombreProducto) AS NombreProducto,
+         COUNT(*) AS Ventas, SUM(v.Volumen) AS Volumen, SUM(v.Dinero) AS Dinero,
+         MAX(v.VolumenFinal) - MIN(v.VolumenInicial) AS VolumenTotalizador,
+         MAX(v.VolumenFinal) - MIN(v.VolumenInicial) - SUM(v.Volumen) AS Diferencia
+  FROM vVenta v WHERE v.IdEstacion = IdEstacion AND v.FechaFinal BETWEEN FechaInicio AND FechaFin
+  GROUP BY DATE(v.FechaFinal), v.NumeroPosicionLocal, v.NumeroGradoLocal ORDER BY Fecha, v.NumeroPosicionLocal, v.NumeroGradoLocal;
+END $$
+
+-- Sales of a month by product (FechaIncial sic, as VentaDA names it)
+DROP PROCEDURE IF EXISTS IOT_TraerVentasMes $$
+CREATE PROCEDURE IOT_TraerVentasMes(IN IdEstacion INT, IN FechaIncial DATETIME, IN FechaFinal DATETIME)
+BEGIN
+  SELECT v.IdFamiliaProducto, MIN(v.NombreProducto) AS NombreProducto, COUNT(*) AS Ventas, SUM(v.Volumen) AS Volumen,
+         SUM(v.Dinero) AS Dinero
+  FROM vVenta v WHERE v.IdEstacion = IdEstacion AND v.FechaFinal >= FechaIncial AND v.FechaFinal < FechaFinal
+  GROUP BY v.IdFamiliaProducto ORDER BY v.IdFamiliaProducto;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerUltimasVentas $$
+CREATE PROCEDURE IOT_TraerUltimasVentas()
+BEGIN
+  SELECT v.* FROM vVenta v ORDER BY v.IdVenta DESC LIMIT 100;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerVentaByIdVenta $$
+CREATE PROCEDURE IOT_TraerVentaByIdVenta(IN IdVenta INT, IN IdEstacion INT)
+BEGIN
+  DECLARE vLocal INT;
+  SELECT v.IdVentaLocal INTO vLocal FROM Venta v WHERE v.IdVenta = IdVenta AND v.IdEstacion = IdEstacion;
+  CALL IOT_TraerVenta(vLocal, IdEstacion);
+END $$
+
+-- Summaries for the back office: the last 100 sales, the recovered ones of a day, one sale
+DROP PROCEDURE IF EXISTS IOT_TraerUltimasVentasResumida $$
+CREATE PROCEDURE IOT_TraerUltimasVentasResumida(IN IdEstacion INT)
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.FechaInicial, v.FechaFinal, v.IdPosicion, v.NumeroPosicionLocal, v.IdProducto,
+         v.NombreProducto, v.Descuento, v.Dinero, v.DineroNeto, v.Volumen, v.Precio, v.IdTipoTransaccion, v.NombreTipoTransaccion,
+         v.Placa, v.Kilometraje, v.IdIslero, v.NombreIslero, v.EsRecuperada
+  FROM vVenta v WHERE v.IdEstacion = IdEstacion ORDER BY v.IdVenta DESC LIMIT 100;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerVentasRecuperadasResumida $$
+CREATE PROCEDURE IOT_TraerVentasRecuperadasResumida(IN IdEstacion INT, IN Fecha DATETIME)
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.FechaInicial, v.FechaFinal, v.NumeroPosicionLocal, v.NombreProducto,
+         v.Dinero, v.DineroNeto, v.Volumen, v.Precio, v.IdTipoTransaccion, v.Placa, v.IdIslero, v.NombreIslero, v.EsRecuperada
+  FROM vVenta v WHERE v.IdEstacion = IdEstacion AND v.EsRecuperada = 1 AND DATE(v.FechaFinal) = DATE(Fecha)
+  ORDER BY v.IdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerVentaResumidaPorIdVentaLocal $$
+CREATE PROCEDURE IOT_TraerVentaResumidaPorIdVentaLocal(IN IdEstacion INT, IN IdVentaLocal INT)
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.FechaInicial, v.FechaFinal, v.NumeroPosicionLocal, v.NombreProducto,
+         v.Dinero, v.DineroNeto, v.Volumen, v.Precio, v.IdTipoTransaccion, v.Placa, v.IdIslero, v.NombreIslero, v.EsRecuperada
+  FROM vVenta v WHERE v.IdEstacion = IdEstacion AND v.IdVentaLocal = IdVentaLocal;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerVentaResumida $$
+CREATE PROCEDURE IOT_TraerVentaResumida(IN IdVenta INT)
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.FechaInicial, v.FechaFinal, v.NumeroPosicionLocal, v.NombreProducto,
+         v.Dinero, v.DineroNeto, v.Volumen, v.Precio, v.IdTipoTransaccion, v.Placa, v.IdIslero, v.NombreIslero, v.EsRecuperada
+  FROM vVenta v WHERE v.IdVenta = IdVenta;
+END $$
+
+-- A sale recovered in two: the original keeps what is left, a new sale (next receipt, EsRecuperada) gets DineroDest.
+-- Resultado: the new IdVenta, 0 when the sale does not exist or DineroDest is not below its value.
+DROP PROCEDURE IF EXISTS IOT_DividirVentaRecuperada $$
+CREATE PROCEDURE IOT_DividirVentaRecuperada(IN IdVentaOri INT, IN DineroDest DECIMAL(18,3), OUT Resultado INT)
+BEGIN
+  DECLARE vDinero, vPrecio DECIMAL(18,3);
+  DECLARE vEstacion INT;
+  SELECT v.Dinero, NULLIF(v.Precio, 0), v.IdEstacion INTO vDinero, vPrecio, vEstacion FROM Venta v WHERE v.IdVenta = IdVentaOri;
+  SET Resultado = 0;
+  IF vDinero > DineroDest AND DineroDest > 0 THEN
+    INSERT INTO Venta (IdEstacion, IdVentaLocal, IdDispensador, IdPosicion, NumeroPosicionLocal, IdGrado, NumeroGradoLocal,
+      FechaInicial, FechaFinal, Volumen, Dinero, Precio, DineroNeto, IdIslero, IdTurno, FechaInicioTurno, FechaInicioTurnoCerrada,
+      IdTipoTransaccion, NumeroTerminalLocal, EsRecuperada, IdVentaOriginal)
+    SELECT v.IdEstacion, (SELECT MAX(x.IdVentaLocal) + 1 FROM Venta x WHERE x.IdEstacion = vEstacion), v.IdDispensador,
+      v.IdPosicion, v.NumeroPosicionLocal, v.IdGrado, v.NumeroGradoLocal, v.FechaInicial, v.FechaFinal,
+      COALESCE(DineroDest / vPrecio, 0), DineroDest, v.Precio, DineroDest, v.IdIslero, v.IdTurno, v.FechaInicioTurno,
+      v.FechaInicioTurnoCerrada, v.IdTipoTransaccion, v.NumeroTerminalLocal, 1, v.IdVenta
+    FROM Venta v WHERE v.IdVenta = IdVentaOri;
+    SET Resultado = LAST_INSERT_ID();
+    UPDATE Venta v SET v.Dinero = v.Dinero - DineroDest, v.DineroNeto = v.Dinero - v.Descuento,
+      v.Volumen = COALESCE(v.Dinero / vPrecio, v.Volumen)
+    WHERE v.IdVenta = IdVentaOri;
+  END IF;
+END $$
+
+-- Payments of a shop sale (IdVentaCanastilla)
+DROP PROCEDURE IF EXISTS IOT_EliminarPagosVentaCanastilla $$
+CREATE PROCEDURE IOT_EliminarPagosVentaCanastilla(IN IdVentaCanastilla INT)
+BEGIN
+  DELETE FROM PagoVentaCanastilla WHERE PagoVentaCanastilla.IdVentaCanastilla = IdVentaCanastilla;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_InsertarPagoVentaCanastilla $$
+CREATE PROCEDURE IOT_InsertarPagoVentaCanastilla(IN IdVentaCanastilla INT, IN Valor DOUBLE, IN idFormaPago VARCHAR(10),
+  IN referencia VARCHAR(200))
+BEGIN
+  INSERT INTO PagoVentaCanastilla (IdVentaCanastilla, IdFormaPago, Valor, Referencia)
+  VALUES (IdVentaCanastilla, idFormaPago, Valor, referencia);
+END $$
+
+-- Payments of one kind of a sale voided at the card network (fuel: receipt; shop: IdVentaCanastilla)
+DROP PROCEDURE IF EXISTS IOT_EliminarPagosVentaPorId $$
+CREATE PROCEDURE IOT_EliminarPagosVentaPorId(IN IdVentaLocal INT, IN IdEstacion INT, IN TipoPago VARCHAR(10))
+BEGIN
+  DELETE FROM PagoVenta WHERE PagoVenta.IdVentaLocal = IdVentaLocal AND PagoVenta.IdEstacion = IdEstacion
+    AND PagoVenta.IdFormaPago = TipoPago;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_EliminarPagosVentaCanastillaPorId $$
+CREATE PROCEDURE IOT_EliminarPagosVentaCanastillaPorId(IN IdVentaLocal INT, IN IdEstacion INT, IN TipoPago VARCHAR(10))
+BEGIN
+  DELETE g FROM PagoVentaCanastilla g JOIN VentaCanastilla v ON v.IdVentaCanastilla = g.IdVentaCanastilla
+  WHERE v.IdVentaCanastilla = IdVentaLocal AND v.IdEstacion = IdEstacion AND g.IdFormaPago = TipoPago;
+END $$
+
+-- Loyalty redemption paid on a sale: its authorisation (points redeemed), the sale points to it
+DROP PROCEDURE IF EXISTS IOT_InsertarAutorizacionOnLineRedencion $$
+CREATE PROCEDURE IOT_InsertarAutorizacionOnLineRedencion(IN IdVentaLocal INT, IN IdEstacion INT,
+  IN IdFormaPagoAutorizada VARCHAR(10), IN IdentificadorWeb VARCHAR(100), IN IdTipoSistema VARCHAR(10),
+  IN NumeroAutorizacionOnLine VARCHAR(50), IN puntosRedimidos INT)
+BEGIN
+  INSERT INTO AutorizacionOnLine (IdEstacion, IdVentaLocal, IdentificadorWeb, IdEstadoAutorizacion, IdFormaPago, IdTipoSistema,
+    NumeroAutorizacionOnLine, PuntosRedimidos, Dinero)
+  VALUES (IdEstacion, IdVentaLocal, IdentificadorWeb, 'AUTOR', IdFormaPagoAutorizada, IdTipoSistema, NumeroAutorizacionOnLine,
+    puntosRedimidos, (SELECT SUM(pv.Valor) FROM PagoVenta pv WHERE pv.IdEstacion = IdEstacion AND pv.IdVentaLocal = IdVentaLocal
+                      AND pv.IdFormaPago = IdFormaPagoAutorizada));
+  UPDATE PagoVenta pv SET pv.Redencion = 1, pv.PuntosRedimidos = puntosRedimidos
+  WHERE pv.IdEstacion = IdEstacion AND pv.IdVentaLocal = IdVentaLocal AND pv.IdFormaPago = IdFormaPagoAutorizada;
+  UPDATE Venta v SET v.IdAutorizacionOnLine = LAST_INSERT_ID(), v.NumeroAutorizacionOnLine = NumeroAutorizacionOnLine
+  WHERE v.IdEstacion = IdEstacion AND v.IdVentaLocal = IdVentaLocal;
+END $$
+
+-- Redemption cancelled: its payments go, its authorisation is voided
+DROP PROCEDURE IF EXISTS IOT_EliminarPagosVentaRedencion $$
+CREATE PROCEDURE IOT_EliminarPagosVentaRedencion(IN IdVentaLocal INT, IN IdEstacion INT)
+BEGIN
+  DELETE FROM PagoVenta WHERE PagoVenta.IdVentaLocal = IdVentaLocal AND PagoVenta.IdEstacion = IdEstacion AND PagoVenta.Redencion = 1;
+  UPDATE AutorizacionOnLine a SET a.IdEstadoAutorizacion = 'ANULA'
+  WHERE a.IdEstacion = IdEstacion AND a.IdVentaLocal = IdVentaLocal AND a.PuntosRedimidos IS NOT NULL;
+END $$
+
+-- Accumulation of points for the sale cancelled (its programming no longer accumulates)
+DROP PROCEDURE IF EXISTS IOT_EliminarAcumulacionPuntos $$
+CREATE PROCEDURE IOT_EliminarAcumulacionPuntos(IN IdVentaLocal INT, IN IdEstacion INT)
+BEGIN
+  UPDATE ProgramacionVenta p JOIN Venta v ON v.IdEstacion = p.IdEstacion AND v.NumeroTerminalLocal = p.NumeroTerminalLocal
+    AND v.IdProgramacionTerminal = p.IdProgramacionTerminal
+  SET p.Acumula = 0
+  WHERE v.IdEstacion = IdEstacion AND v.IdVentaLocal = IdVentaLocal;
+END $$
+
+-- Preset sent to a dispenser over MQTT (no POS terminal)
+DROP PROCEDURE IF EXISTS IOT_InsertarProgramacion $$
+CREATE PROCEDURE IOT_InsertarProgramacion(IN ValorProgramado DOUBLE, IN Placa VARCHAR(20), IN Kilometraje INT, IN IdPosicion INT,
+  IN IdDispensador VARCHAR(50), IN IdTipoTransaccion VARCHAR(10), IN IdGrado INT, IN IdentificadorWeb VARCHAR(100),
+  IN IdTipoProgramacion VARCHAR(10), IN Precio DECIMAL(18,3), OUT IdProgramacion INT)
+BEGIN
+  INSERT INTO ProgramacionVenta (FechaProgramacion, IdEstacion, IdTipoProgramacion, ValorProgramado, Placa, Kilometraje,
+    IdDispensador, IdPosicion, NumeroPosicionLocal, IdGrado, IdTipoTransaccion, IdentificadorWeb, Precio)
+  SELECT NOW(), i.IdEstacion, IdTipoProgramacion, ValorProgramado, Placa, Kilometraje, IdDispensador, IdPosicion,
+    vp.NumeroPosicionLocal, NULLIF(IdGrado, 0), IdTipoTransaccion, IdentificadorWeb, Precio
+  FROM Dispensador d JOIN Isla i ON i.IdIsla = d.IdIsla
+  LEFT JOIN vPosicion vp ON vp.IdPosicion = IdPosicion
+  WHERE d.IdDispensador = IdDispensador;
+  SET IdProgramacion = IF(ROW_COUNT() > 0, LAST_INSERT_ID(), 0);
+END $$
+
+-- Programming of a sale (IdVenta)
+DROP PROCEDURE IF EXISTS IOT_TraerProgramacionVenta $$
+CREATE PROCEDURE IOT_TraerProgramacionVenta(IN IdVenta INT)
+BEGIN
+  SELECT p.* FROM ProgramacionVenta p JOIN Venta v ON v.IdEstacion = p.IdEstacion
+    AND v.NumeroTerminalLocal = p.NumeroTerminalLocal AND v.IdProgramacionTerminal = p.IdProgramacionTerminal
+  WHERE v.IdVenta = IdVenta;
+END $$
+
+-- Loyalty accumulations not yet sent to the loyalty system of the programming (SATE, LEAL, PCOL Puntos Colombia,
+-- CAMPE Campeon), of the stations of an environment (Estacion.Ambiente)
+CREATE OR REPLACE VIEW vFidelizacionVenta AS
+SELECT p.IdProgramacionVenta, p.IdTipoSistemaFidelidad, p.IdTipoIdentificacionFidelidad, p.IdentificacionFidelidad,
+       p.PuntajeFidelidad, p.Acumula, p.Redime, p.SincronizadoFidelidad, e.Ambiente, v.IdVenta, v.IdVentaLocal, v.IdEstacion,
+       v.FechaFinal, v.Volumen, v.Dinero, v.Precio, v.IdFamiliaProducto, v.IdProducto, v.NombreProducto, v.Placa, v.IdIslero,
+       e.CodigoEDSSistema1, e.CodigoEDSSistema2, e.CodigoEDSSistema3
+FROM ProgramacionVenta p
+JOIN vVenta v ON v.IdEstacion = p.IdEstacion AND v.NumeroTerminalLocal = p.NumeroTerminalLocal
+     AND v.IdProgramacionTerminal = p.IdProgramacionTerminal
+JOIN Estacion e ON e.IdEstacion = v.IdEstacion
+WHERE p.Acumula = 1 AND p.SincronizadoFidelidad = 0 $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerFidelizacionVentasNoSincronizadas $$
+CREATE PROCEDURE IOT_TraerFidelizacionVentasNoSincronizadas(IN Ambiente VARCHAR(20))
+BEGIN
+  SELECT f.* FROM vFidelizacionVenta f WHERE f.Ambiente = Ambiente AND f.IdTipoSistemaFidelidad = 'SATE' ORDER BY f.IdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerFidelizacionVentasNoSincronizadasLeal $$
+CREATE PROCEDURE IOT_TraerFidelizacionVentasNoSincronizadasLeal(IN Ambiente VARCHAR(20))
+BEGIN
+  SELECT f.* FROM vFidelizacionVenta f WHERE f.Ambiente = Ambiente AND f.IdTipoSistemaFidelidad = 'LEAL' ORDER BY f.IdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerFidelizacionVentasNoSincronizadasPuntosColombia $$
+CREATE PROCEDURE IOT_TraerFidelizacionVentasNoSincronizadasPuntosColombia(IN Ambiente VARCHAR(20), IN IdEstacion INT,
+  IN IdVentaLocal INT)
+BEGIN
+  SELECT f.* FROM vFidelizacionVenta f
+  WHERE (Ambiente IS NULL OR f.Ambiente = Ambiente) AND f.IdTipoSistemaFidelidad = 'PCOL'
+    AND f.IdEstacion = IdEstacion AND f.IdVentaLocal = IdVentaLocal;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerFidelizacionVentasNoSincronizadasCampeo $$
+CREATE PROCEDURE IOT_TraerFidelizacionVentasNoSincronizadasCampeo(IN Ambiente VARCHAR(20))
+BEGIN
+  SELECT f.* FROM vFidelizacionVenta f WHERE f.Ambiente = Ambiente AND f.IdTipoSistemaFidelidad = 'CAMPE' ORDER BY f.IdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_ActualizarSincronizadoFidelizacion $$
+CREATE PROCEDURE IOT_ActualizarSincronizadoFidelizacion(IN IdProgramacionVenta INT, IN Sincronizado BOOLEAN, IN PointsEarned INT,
+  IN BonusPointsEarned INT, IN AprobacionFidelidad VARCHAR(100), IN ErrorFidelidad VARCHAR(500))
+BEGIN
+  UPDATE ProgramacionVenta p SET p.SincronizadoFidelidad = Sincronizado, p.PointsEarned = PointsEarned,
+    p.BonusPointsEarned = BonusPointsEarned, p.AprobacionFidelidad = AprobacionFidelidad, p.ErrorFidelidad = ErrorFidelidad
+  WHERE p.IdProgramacionVenta = IdProgramacionVenta;
+END $$
+
+-- Cash sales not yet reported to Autogas, of the stations of an environment
+DROP PROCEDURE IF EXISTS IOT_TraerVentasEfectivoNoSincronizadasAutogas $$
+CREATE PROCEDURE IOT_TraerVentasEfectivoNoSincronizadasAutogas(IN Ambiente VARCHAR(20))
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.FechaFinal, v.Volumen, v.Dinero, v.Precio, v.IdFamiliaProducto,
+         v.NombreProducto, v.Placa, e.CodigoEDSSistema1, e.CodigoEDSSistema2, e.CodigoEDSSistema3
+  FROM Venta w JOIN vVenta v ON v.IdVenta = w.IdVenta JOIN Estacion e ON e.IdEstacion = w.IdEstacion
+  WHERE e.Ambiente = Ambiente AND w.IdTipoTransaccion = 'EFEC' AND w.SincronizadoAutogas = 0 ORDER BY v.IdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_ActualizarSincronizadoEfectivoAutogas $$
+CREATE PROCEDURE IOT_ActualizarSincronizadoEfectivoAutogas(IN IdVenta INT, IN Sincronizado BOOLEAN)
+BEGIN
+  UPDATE Venta v SET v.SincronizadoAutogas = Sincronizado WHERE v.IdVenta = IdVenta;
+END $$
+
+-- Offline credit list for the POS: identifiers (and plates, type PLACA) of the station owner's active vehicles with
+-- the balance of their account, changed since the POS's last download
+DROP PROCEDURE IF EXISTS IOT_TraerCreditosContingencia $$
+CREATE PROCEDURE IOT_TraerCreditosContingencia(IN IdEstacion INT, IN FechaUltimaActualizacion DATETIME)
+BEGIN
+  SELECT COALESCE(i.IdTipoIdentificador, 'PLACA') AS IdTipoIdentificador, COALESCE(i.Identificador, ve.Placa) AS Identificador,
+         ve.Placa, c.IdCuentaCliente, c.SaldoActual, cl.Nombre AS NombreCliente, cl.NIT, c.IdTipoCuentaCliente,
+         (ve.Activo AND c.Activo AND COALESCE(i.Activo, 1)) AS Activo,
+         GREATEST(ve.FechaActualizacion, c.FechaActualizacion, COALESCE(i.FechaActualizacion, ve.FechaActualizacion)) AS FechaActualizacion
+  FROM Estacion e
+  JOIN Vehiculo ve ON ve.IdPropietarioEDS = e.IdPropietarioEDS
+  JOIN CuentaClienteEDS c ON c.IdCuentaCliente = ve.IdCuentaCliente
+  JOIN ClienteEDS cl ON cl.IdClienteEDS = c.IdClienteEDS
+  LEFT JOIN Identificador i ON i.IdPropietarioEDS = ve.IdPropietarioEDS AND i.Placa = ve.Placa
+  WHERE e.IdEstacion = IdEstacion
+    AND GREATEST(ve.FechaActualizacion, c.FechaActualizacion, COALESCE(i.FechaActualizacion, ve.FechaActualizacion))
+        >= COALESCE(FechaUltimaActualizacion, '1900-01-01')
+  ORDER BY ve.Placa;
+END $$
+
+-- A cash sale charged to a fleet account: the identifier (or the plate, type PLACA) leads to the vehicle and its account;
+-- the sale becomes CRED, paid whole with the account type's payment form, and the account balance goes down
+DROP PROCEDURE IF EXISTS IOT_ConvertirVentaEfectivoACreditoCuenta $$
+CREATE PROCEDURE IOT_ConvertirVentaEfectivoACreditoCuenta(IN pIdVentaLocal INT, IN pIdEstacion INT,
+  IN pIdentificadorWeb VARCHAR(100), IN pIdTipoIdentificador VARCHAR(10), IN pKilometraje INT)
+BEGIN
+  DECLARE vPlaca VARCHAR(20);
+  DECLARE vCuenta INT;
+  DECLARE vForma VARCHAR(10);
+  DECLARE vDinero DECIMAL(18,3);
+  SELECT COALESCE(i.Placa, IF(pIdTipoIdentificador = 'PLACA', pIdentificadorWeb, NULL)) INTO vPlaca
+  FROM Estacion e LEFT JOIN Identificador i ON i.IdPropietarioEDS = e.IdPropietarioEDS AND i.Activo = 1
+    AND i.IdTipoIdentificador = pIdTipoIdentificador AND i.Identificador = pIdentificadorWeb
+  WHERE e.IdEstacion = pIdEstacion;
+  SELECT c.IdCuentaCliente, tc.IdFormaPago INTO vCuenta, vForma
+  FROM Estacion e JOIN Vehiculo ve ON ve.IdPropietarioEDS = e.IdPropietarioEDS AND ve.Placa = vPlaca AND ve.Activo = 1
+  JOIN CuentaClienteEDS c ON c.IdCuentaCliente = ve.IdCuentaCliente AND c.Activo = 1
+  LEFT JOIN TipoCuentaCliente tc ON tc.IdTipoCuentaCliente = c.IdTipoCuentaCliente
+  WHERE e.IdEstacion = pIdEstacion;
+  SELECT v.Dinero INTO vDinero FROM Venta v
+  WHERE v.IdEstacion = pIdEstacion AND v.IdVentaLocal = pIdVentaLocal AND COALESCE(v.IdTipoTransaccion, 'EFEC') = 'EFEC';
+  IF vCuenta IS NULL OR vDinero IS NULL THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'ConvertirVentaEfectivoACredito: venta de contado o cuenta del vehiculo no existe';
+  END IF;
+  UPDATE Venta v SET v.IdTipoTransaccion = 'CRED', v.IdentificadorWeb = pIdentificadorWeb,
+    v.IdTipoIdentificador = pIdTipoIdentificador, v.Placa = vPlaca, v.Kilometraje = COALESCE(pKilometraje, v.Kilometraje)
+  WHERE v.IdEstacion = pIdEstacion AND v.IdVentaLocal = pIdVentaLocal;
+  CALL IOT_EliminarPagosVenta(pIdVentaLocal, pIdEstacion);
+  CALL IOT_InsertarPagoVenta(pIdVentaLocal, pIdEstacion, vDinero, COALESCE(vForma, 'CREDI'), CONCAT('Cuenta ', vCuenta));
+  UPDATE CuentaClienteEDS c SET c.SaldoActual = c.SaldoActual - vDinero, c.FechaActualizacion = NOW()
+  WHERE c.IdCuentaCliente = vCuenta;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_ConvertarVetaEfectivoACredito $$
+CREATE PROCEDURE IOT_ConvertarVetaEfectivoACredito(IN IdVentaLocal INT, IN IdEstacion INT, IN IdentificadorWeb VARCHAR(100),
+  IN IdTipoIdentificador VARCHAR(10))
+BEGIN
+  CALL IOT_ConvertirVentaEfectivoACreditoCuenta(IdVentaLocal, IdEstacion, IdentificadorWeb, IdTipoIdentificador, NULL);
+END $$
+
+-- As above by plate (pIdTipoIdentificador 'PLACA'); returns the converted sale
+DROP PROCEDURE IF EXISTS IOT_ConvertirVentaEfectivoACredito $$
+CREATE PROCEDURE IOT_ConvertirVentaEfectivoACredito(IN pIdVentaLocal INT, IN pIdEstacion INT, IN pIdentificadorWeb VARCHAR(100),
+  IN pIdTipoIdentificador VARCHAR(10), IN pKilometraje INT)
+BEGIN
+  CALL IOT_ConvertirVentaEfectivoACreditoCuenta(pIdVentaLocal, pIdEstacion, pIdentificadorWeb, pIdTipoIdentificador, pKilometraje);
+  CALL IOT_TraerVenta(pIdVentaLocal, pIdEstacion);
+END $$
+
+-- Card networks (RDB Redeban, CRBA Credibanco): the card terminal of a position asks for the sale to charge
+-- (the position's last sale without an approved card payment) or to void (its last sale with one)
+DROP PROCEDURE IF EXISTS RDB_TraerVentaPendientePagoRedeban $$
+CREATE PROCEDURE RDB_TraerVentaPendientePagoRedeban(IN CodigoRedeban VARCHAR(50), IN NumeroPosicionLocal INT)
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.Dinero, v.Volumen, v.IdTipoTransaccion, v.IdEstadoTransaccionPago, v.IdIslero
+  FROM Venta v JOIN Estacion e ON e.IdEstacion = v.IdEstacion
+  WHERE e.CodigoRedeban = CodigoRedeban AND v.NumeroPosicionLocal = NumeroPosicionLocal
+    AND NOT EXISTS (SELECT 1 FROM PagoRedBancaria r WHERE r.IdVenta = v.IdVenta AND r.Aprobado = 1 AND r.Anulado = 0)
+  ORDER BY v.FechaFinal DESC, v.IdVenta DESC LIMIT 1;
+END $$
+
+DROP PROCEDURE IF EXISTS RDB_TraerVentaPendientePagoCredibanco $$
+CREATE PROCEDURE RDB_TraerVentaPendientePagoCredibanco(IN CodigoRedeban VARCHAR(50), IN NumeroPosicionLocal INT)
+BEGIN
+  CALL RDB_TraerVentaPendientePagoRedeban(CodigoRedeban, NumeroPosicionLocal);
+END $$
+
+DROP PROCEDURE IF EXISTS RDB_TraerVentaPendienteAnulacionRedeban $$
+CREATE PROCEDURE RDB_TraerVentaPendienteAnulacionRedeban(IN CodigoRedeban VARCHAR(50), IN NumeroPosicionLocal INT)
+BEGIN
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, v.Dinero, v.Volumen, v.IdTipoTransaccion, v.IdEstadoTransaccionPago, v.IdIslero
+  FROM Venta v JOIN Estacion e ON e.IdEstacion = v.IdEstacion
+  WHERE e.CodigoRedeban = CodigoRedeban AND v.NumeroPosicionLocal = NumeroPosicionLocal
+    AND EXISTS (SELECT 1 FROM PagoRedBancaria r WHERE r.IdVenta = v.IdVenta AND r.Aprobado = 1 AND r.Anulado = 0)
+  ORDER BY v.FechaFinal DESC, v.IdVenta DESC LIMIT 1;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_InsertarLogDatafono $$
+CREATE PROCEDURE IOT_InsertarLogDatafono(IN idRedBancaria VARCHAR(10), IN trama TEXT)
+BEGIN
+  INSERT INTO LogDatafono (IdRedBancaria, Trama) VALUES (idRedBancaria, trama);
+END $$
+
+-- An approved card payment: kept for the network and added to the sale's payments (IdAprobacion)
+DROP PROCEDURE IF EXISTS RDB_RegistrarPagoRedBancaria $$
+CREATE PROCEDURE RDB_RegistrarPagoRedBancaria(IN pRed VARCHAR(10), IN pIdVenta INT, IN pIdAprobacion INT, IN pIdFormaPago VARCHAR(10),
+  IN pValor DOUBLE, OUT pIdPago INT)
+BEGIN
+  IF NOT EXISTS (SELECT 1 FROM Venta v WHERE v.IdVenta = pIdVenta) THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'RDB: la venta no existe';
+  END IF;
+  INSERT INTO PagoRedBancaria (IdRedBancaria, IdVenta, IdAprobacion, IdFormaPago, Valor) VALUES (pRed, pIdVenta, pIdAprobacion, pIdFormaPago, pValor);
+  SET pIdPago = LAST_INSERT_ID();
+  INSERT INTO PagoVenta (IdVenta, IdVentaLocal, IdEstacion, IdFormaPago, Valor, Referencia, IdAprobacion)
+  SELECT v.IdVenta, v.IdVentaLocal, v.IdEstacion, pIdFormaPago, pValor, pRed, pIdAprobacion FROM Venta v WHERE v.IdVenta = pIdVenta;
+  UPDATE Venta v SET v.IdEstadoTransaccionPago = 'APRO' WHERE v.IdVenta = pIdVenta;
+END $$
+
+DROP PROCEDURE IF EXISTS RDB_InsertarPagoRedeban $$
+CREATE PROCEDURE RDB_InsertarPagoRedeban(IN idVenta INT, IN idAprobacion INT, IN idFormaPago VARCHAR(10), IN valor DOUBLE,
+  OUT idPago INT)
+BEGIN
+  CALL RDB_RegistrarPagoRedBancaria('RDB', idVenta, idAprobacion, idFormaPago, valor, idPago);
+END $$
+
+-- Credibanco gives the receipt (IdVentaLocal): the newest sale with that receipt still without an approved card payment
+DROP PROCEDURE IF EXISTS RDB_InsertarPagoCredibanco $$
+CREATE PROCEDURE RDB_InsertarPagoCredibanco(IN idVenta INT, IN idAprobacion INT, IN idFormaPago VARCHAR(10), IN valor DOUBLE,
+  OUT idPago INT)
+BEGIN
+  DECLARE vVenta INT;
+  SELECT MAX(v.IdVenta) INTO vVenta FROM Venta v WHERE v.IdVentaLocal = idVenta
+    AND NOT EXISTS (SELECT 1 FROM PagoRedBancaria r WHERE r.IdVenta = v.IdVenta AND r.Aprobado = 1 AND r.Anulado = 0);
+  CALL RDB_RegistrarPagoRedBancaria('CRBA', vVenta, idAprobacion, idFormaPago, valor, idPago);
+END $$
+
+DROP PROCEDURE IF EXISTS RDB_InsertarRechazoPagoRedeban $$
+CREATE PROCEDURE RDB_InsertarRechazoPagoRedeban(IN idVenta INT, IN valor DOUBLE)
+BEGIN
+  INSERT INTO PagoRedBancaria (IdRedBancaria, IdVenta, Valor, Aprobado) VALUES ('RDB', idVenta, valor, 0);
+  UPDATE Venta v SET v.IdEstadoTransaccionPago = 'RECH' WHERE v.IdVenta = idVenta;
+END $$
+
+-- Card payment voided at the network (Wompi, Bold...): the sale's (or shop sale's) approved card payments are voided
+DROP PROCEDURE IF EXISTS IOT_AnularPagoRedBancaria $$
+CREATE PROCEDURE IOT_AnularPagoRedBancaria(IN Idventa INT, OUT Resultado INT)
+BEGIN
+  UPDATE PagoRedBancaria r SET r.Anulado = 1 WHERE r.IdVenta = Idventa AND r.Aprobado = 1 AND r.Anulado = 0;
+  SET Resultado = ROW_COUNT() > 0;
+  UPDATE PagoVenta pv SET pv.Anulado = 1 WHERE pv.IdVenta = Idventa AND pv.IdAprobacion IS NOT NULL AND pv.Anulado = 0;
+  SET Resultado = Resultado OR ROW_COUNT() > 0;
+  UPDATE PagoVentaCanastilla g SET g.Anulado = 1 WHERE g.IdVentaCanastilla = Idventa AND g.IdAprobacion IS NOT NULL AND g.Anulado = 0;
+  SET Resultado = Resultado OR ROW_COUNT() > 0;
+  UPDATE Venta v SET v.IdEstadoTransaccionPago = 'ANUL' WHERE v.IdVenta = Idventa AND Resultado;
 END $$
 
 DELIMITER ;
