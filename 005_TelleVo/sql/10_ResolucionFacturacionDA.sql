@@ -227,7 +227,8 @@ BEGIN
 END $$
 
 -- The resolution a fuel sale is printed with, and its invoice number: the first call numbers the sale with the
--- next number of the active resolution of its position (else of the station's resolution without positions)
+-- next number of the active resolution of its position (else of the station's resolution without positions; the
+-- numbers are shared with the shop sales' receipts of that resolution)
 DROP PROCEDURE IF EXISTS IOT_TraerResolucionEstacion $$
 CREATE PROCEDURE IOT_TraerResolucionEstacion(IN IdEstacion INT, IN IdVentaLocal INT)
 BEGIN
@@ -245,9 +246,10 @@ BEGIN
     ORDER BY EXISTS (SELECT 1 FROM ResolucionPosicion rp WHERE rp.IdResolucionFacturacion = r.IdResolucionFacturacion) DESC,
       r.IdResolucionFacturacion DESC LIMIT 1;
     IF vRes IS NOT NULL AND vVenta IS NOT NULL THEN
-      SELECT COALESCE(MAX(f.NumeroFactura), MIN(r.RangoInicial) - 1) + 1 INTO vNum
-      FROM ResolucionFacturacion r LEFT JOIN Factura f ON f.IdResolucionFacturacion = r.IdResolucionFacturacion
-      WHERE r.IdResolucionFacturacion = vRes;
+      SELECT GREATEST(r.RangoInicial - 1,
+               COALESCE((SELECT MAX(f.NumeroFactura) FROM Factura f WHERE f.IdResolucionFacturacion = vRes), 0),
+               COALESCE((SELECT MAX(c.Recibo) FROM VentaCanastilla c WHERE c.IdResolucionFacturacion = vRes), 0)) + 1 INTO vNum
+      FROM ResolucionFacturacion r WHERE r.IdResolucionFacturacion = vRes;
       INSERT INTO Factura (IdResolucionFacturacion, NumeroFactura, IdVenta) VALUES (vRes, vNum, vVenta);
     END IF;
   END IF;

@@ -334,11 +334,13 @@ BEGIN
   END IF;
 END $$
 
--- Payments of a shop sale (IdVentaCanastilla)
+-- Payments of a shop sale (IdVentaCanastilla). Removing them marks the sale for synchronisation again: the rows
+-- affected (1 when the sale exists) tell VentaDA.insertarPagosVentaCanastilla to insert the new ones.
 DROP PROCEDURE IF EXISTS IOT_EliminarPagosVentaCanastilla $$
 CREATE PROCEDURE IOT_EliminarPagosVentaCanastilla(IN IdVentaCanastilla INT)
 BEGIN
   DELETE FROM PagoVentaCanastilla WHERE PagoVentaCanastilla.IdVentaCanastilla = IdVentaCanastilla;
+  UPDATE VentaCanastilla v SET v.Sincronizada = 0 WHERE v.IdVentaCanastilla = IdVentaCanastilla;
 END $$
 
 DROP PROCEDURE IF EXISTS IOT_InsertarPagoVentaCanastilla $$
@@ -644,6 +646,130 @@ BEGIN
   UPDATE PagoVentaCanastilla g SET g.Anulado = 1 WHERE g.IdVentaCanastilla = Idventa AND g.IdAprobacion IS NOT NULL AND g.Anulado = 0;
   SET Resultado = Resultado OR ROW_COUNT() > 0;
   UPDATE Venta v SET v.IdEstadoTransaccionPago = 'ANUL' WHERE v.IdVenta = Idventa AND Resultado;
+END $$
+
+-- Shop (canastilla) sales, on the tables of 02_tablas_canastilla.sql. A product by its barcode among the station
+-- owner's products (columns as CanastillaBL reads a product)
+DROP PROCEDURE IF EXISTS IOT_TraerProductoCanastilla $$
+CREATE PROCEDURE IOT_TraerProductoCanastilla(IN IdEstacion INT, IN CodigoBarras VARCHAR(50))
+BEGIN
+  SELECT p.IdProductoCanastilla, p.NombreProducto, p.DescripcionProducto, p.PrecioUnitario, p.Impuesto,
+    COALESCE(p.IdCategoriaProducto, 0) AS IdCategoriaProducto, c.NombreCategoria AS NombreCategoriaProducto,
+    p.CodigoSistema, p.CodigoBarras, p.Activo, p.IdPropietarioEDS, p.ControlInventario
+  FROM Estacion e JOIN ProductoCanastilla p ON p.IdPropietarioEDS = e.IdPropietarioEDS
+  LEFT JOIN CategoriaProductoCanastilla c ON c.IdCategoriaProducto = p.IdCategoriaProducto
+  WHERE e.IdEstacion = IdEstacion AND p.CodigoBarras = CodigoBarras AND p.Activo = 1
+  ORDER BY p.IdProductoCanastilla DESC LIMIT 1;
+END $$
+
+-- A shop sale: its receipt is the next number of the station's active POS resolution (one without positions first;
+-- numbers shared with the fuel invoices of that resolution). Returns IdVentaCanastilla.
+DROP PROCEDURE IF EXISTS IOT_InsertarVentaCanastilla $$
+CREATE PROCEDURE IOT_InsertarVentaCanastilla(IN IdEstacion INT, IN Fecha DATETIME, IN Nit VARCHAR(30), IN Cliente VARCHAR(200),
+  IN DireccionCliente VARCHAR(200), IN TelefonoCliente VARCHAR(50), IN Placa VARCHAR(20), IN ValorBruto DOUBLE, IN Impuesto DOUBLE,
+  IN Descuento DOUBLE, IN ValorNeto DOUBLE, IN IdIslero INT, IN FechaInicioTurno DATETIME, IN FechaInicioTurnoCerrada DATETIME,
+  IN NumeroIslaLocal INT, IN NumeroTerminalLocal INT, IN imei VARCHAR(50), IN NumeroPosicionLocal INT)
+BEGIN
+  DECLARE vRes, vRecibo INT;
+  DECLARE vPrefijo VARCHAR(10);
+  SELECT r.IdResolucionFacturacion, r.Prefijo INTO vRes, vPrefijo FROM ResolucionFacturacion r
+  WHERE r.IdEstacion = IdEstacion AND r.Activa = 1 AND COALESCE(r.TipoFactura, '') = ''
+  ORDER BY EXISTS (SELECT 1 FROM ResolucionPosicion rp WHERE rp.IdResolucionFacturacion = r.IdResolucionFacturacion),
+    r.IdResolucionFacturacion DESC LIMIT 1;
+  SELECT GREATEST(COALESCE((SELECT MAX(v.Recibo) FROM VentaCanastilla v WHERE v.IdResolucionFacturacion = vRes), 0),
+                  COALESCE((SELECT MAX(f.NumeroFactura) FROM Factura f WHERE f.IdResolucionFacturacion = vRes), 0),
+                  COALESCE((SELECT r.RangoInicial - 1 FROM ResolucionFacturacion r WHERE r.IdResolucionFacturacion = vRes),
+                           (SELECT MAX(v.Recibo) FROM VentaCanastilla v WHERE v.IdEstacion = IdEstacion), 0)) + 1 INTO vRecibo;
+  INSERT INTO VentaCanastilla (IdEstacion, Fecha, Nit, Cliente, DireccionCliente, TelefonoCliente, Placa, ValorBruto, Impuesto,
+    Descuento, ValorNeto, IdIslero, FechaInicioTurno, FechaInicioTurnoCerrada, NumeroIslaLocal, NumeroTerminalLocal, Imei,
+    NumeroPosicionLocal, IdResolucionFacturacion, Prefijo, Recibo)
+  VALUES (IdEstacion, COALESCE(Fecha, NOW()), Nit, Cliente, DireccionCliente, TelefonoCliente, Placa, COALESCE(ValorBruto, 0),
+    COALESCE(Impuesto, 0), COALESCE(Descuento, 0), COALESCE(ValorNeto, 0), IdIslero, FechaInicioTurno, FechaInicioTurnoCerrada,
+    NumeroIslaLocal, NumeroTerminalLocal, imei, NumeroPosicionLocal, vRes, vPrefijo, vRecibo);
+  SELECT LAST_INSERT_ID() AS IdVentaCanastilla;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_InsertarDetalleVentaCanastilla $$
+CREATE PROCEDURE IOT_InsertarDetalleVentaCanastilla(IN IdVentaCanastilla INT, IN IdProductoCanastilla INT, IN PrecioUnitario DOUBLE,
+  IN Impuesto DOUBLE, IN Cantidad INT, IN Total DOUBLE)
+BEGIN
+  INSERT INTO DetalleVentaCanastilla (IdVentaCanastilla, IdProductoCanastilla, PrecioUnitario, Impuesto, Cantidad, Total)
+  VALUES (IdVentaCanastilla, IdProductoCanastilla, PrecioUnitario, COALESCE(Impuesto, 0), Cantidad, Total);
+END $$
+
+-- What a sale takes out of stock: from the warehouse of the sale's island (NumIsla, else the island of position
+-- Posicion) that has the product, else from the main one; logged as a VENTA movement
+DROP PROCEDURE IF EXISTS IOT_CambiarStockProductoPorVenta $$
+CREATE PROCEDURE IOT_CambiarStockProductoPorVenta(IN IdEstacion INT, IN NumIsla INT, IN Posicion INT, IN IdProducto INT,
+  IN Cantidad INT, IN Fecha DATETIME, IN IdUsuario INT)
+BEGIN
+  DECLARE vIsla, vBodega INT;
+  SET vIsla = NULLIF(NumIsla, 0);
+  IF vIsla IS NULL THEN
+    SELECT MIN(vp.NumeroIslaLocal) INTO vIsla FROM vPosicion vp WHERE vp.IdEstacion = IdEstacion AND vp.NumeroPosicionLocal = Posicion;
+  END IF;
+  SELECT b.IdBodega INTO vBodega FROM Bodega b JOIN ProductoBodega pb ON pb.IdBodega = b.IdBodega
+  WHERE b.IdEstacion = IdEstacion AND b.Activo = 1 AND pb.IdProductoCanastilla = IdProducto AND pb.Activo = 1
+    AND (b.NumIsla = vIsla OR b.Principal = 1)
+  ORDER BY b.NumIsla = vIsla DESC, b.Principal DESC LIMIT 1;
+  IF vBodega IS NOT NULL THEN
+    UPDATE ProductoBodega pb SET pb.StockActual = pb.StockActual - Cantidad, pb.TipoActualizacion = 'VENTA',
+      pb.IdUsuario = COALESCE(IdUsuario, 0), pb.FechaActualizacion = COALESCE(Fecha, NOW())
+    WHERE pb.IdBodega = vBodega AND pb.IdProductoCanastilla = IdProducto;
+    INSERT INTO MovimientoBodega (IdBodega, IdProductoCanastilla, Cantidad, StockActual, TipoAjuste, IdUsuario, Fecha)
+    SELECT vBodega, IdProducto, -Cantidad, pb.StockActual, 'VENTA', IdUsuario, COALESCE(Fecha, NOW())
+    FROM ProductoBodega pb WHERE pb.IdBodega = vBodega AND pb.IdProductoCanastilla = IdProducto;
+  END IF;
+END $$
+
+-- Shop sales of the station made since the given time (the POS's shift start), newest receipt first
+DROP PROCEDURE IF EXISTS IOT_TraerUltimasVentasCanastilla $$
+CREATE PROCEDURE IOT_TraerUltimasVentasCanastilla(IN IdEstacion INT, IN FechaInicioTurnoCerrada DATETIME)
+BEGIN
+  SELECT v.IdVentaCanastilla, v.IdEstacion, v.Fecha, v.Nit, v.Cliente, v.ValorBruto, v.Impuesto, v.Descuento, v.ValorNeto,
+    v.IdIslero, COALESCE(v.FechaInicioTurno, v.Fecha) AS FechaInicioTurno,
+    COALESCE(v.FechaInicioTurnoCerrada, v.Fecha) AS FechaInicioTurnoCerrada, v.NumeroIslaLocal, v.Prefijo, v.Recibo,
+    r.NumeroDocumento, v.Anulada
+  FROM VentaCanastilla v LEFT JOIN ResolucionFacturacion r ON r.IdResolucionFacturacion = v.IdResolucionFacturacion
+  WHERE v.IdEstacion = IdEstacion AND v.Fecha >= FechaInicioTurnoCerrada
+  ORDER BY v.Recibo DESC, v.IdVentaCanastilla DESC;
+END $$
+
+DROP PROCEDURE IF EXISTS IOT_TraerVentaCanastillaByRecibo $$
+CREATE PROCEDURE IOT_TraerVentaCanastillaByRecibo(IN IdEstacion INT, IN Recibo INT)
+BEGIN
+  DECLARE vId INT;
+  SELECT MAX(v.IdVentaCanastilla) INTO vId FROM VentaCanastilla v WHERE v.IdEstacion = IdEstacion AND v.Recibo = Recibo;
+  CALL IOT_TraerVentaCanastilla(vId);
+END $$
+
+-- Void of a shop sale by receipt: its stock goes back to the warehouse it left. Resultado 1 done, 0 not found or already void
+DROP PROCEDURE IF EXISTS IOT_AnularVentaCanastilla $$
+CREATE PROCEDURE IOT_AnularVentaCanastilla(IN pIdRecibo INT, IN pIdEstacion INT, IN pResponsable VARCHAR(200),
+  IN pMotivo VARCHAR(500), OUT Resultado INT)
+BEGIN
+  DECLARE vId, vIsla, vPos INT;
+  SELECT MAX(v.IdVentaCanastilla) INTO vId FROM VentaCanastilla v
+  WHERE v.IdEstacion = pIdEstacion AND v.Recibo = pIdRecibo AND v.Anulada = 0;
+  SET Resultado = vId IS NOT NULL;
+  IF vId IS NOT NULL THEN
+    UPDATE VentaCanastilla v SET v.Anulada = 1, v.FechaAnulada = NOW(), v.Responsable = pResponsable, v.Motivo = pMotivo
+    WHERE v.IdVentaCanastilla = vId;
+    SELECT v.NumeroIslaLocal, v.NumeroPosicionLocal INTO vIsla, vPos FROM VentaCanastilla v WHERE v.IdVentaCanastilla = vId;
+    BEGIN
+      DECLARE vFin BOOLEAN DEFAULT 0;
+      DECLARE vProducto, vCantidad INT;
+      DECLARE c CURSOR FOR SELECT d.IdProductoCanastilla, d.Cantidad FROM DetalleVentaCanastilla d WHERE d.IdVentaCanastilla = vId;
+      DECLARE CONTINUE HANDLER FOR NOT FOUND SET vFin = 1;
+      OPEN c;
+      devolver: LOOP
+        FETCH c INTO vProducto, vCantidad;
+        IF vFin THEN LEAVE devolver; END IF;
+        CALL IOT_CambiarStockProductoPorVenta(pIdEstacion, vIsla, vPos, vProducto, -vCantidad, NOW(), NULL);
+      END LOOP;
+      CLOSE c;
+    END;
+  END IF;
 END $$
 
 DELIMITER ;
