@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Linq;
 using System.Web.Services.Protocols;
 using Entidades;
 using IOTControl;
@@ -16,12 +17,6 @@ namespace Tests
     // descuentos, vehiculos y restricciones. Cada prueba usa su propia estacion (y propietario) 1400-1499.
     public class CreditoTests
     {
-        // Tras el primer HttpContext, Mono lee la configuracion de la web: CanastillaTests devuelve la del cliente (App.config)
-        static CreditoTests()
-        {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CanastillaTests).TypeHandle);
-        }
-
         static object Sql(string sql)
         {
             using (var c = new MySqlConnection(ConfigurationManager.AppSettings["conn"]))
@@ -38,7 +33,8 @@ namespace Tests
             string cl = $"(SELECT IdClienteEDS FROM ClienteEDS WHERE IdPropietarioEDS = {eds})";
             string rv = $"(SELECT IdRestriccionVehiculo FROM RestriccionVehiculo WHERE IdPropietarioEDS = {eds})";
             Sql($@"DELETE FROM AutorizacionOnLine WHERE IdEstacion = {eds}; DELETE FROM AutorizacionCanastillaCredito WHERE IdEstacion = {eds};
-                DELETE FROM Venta WHERE IdEstacion = {eds}; DELETE FROM RestriccionDia WHERE IdRestriccionVehiculo IN {rv};
+                DELETE FROM Venta WHERE IdEstacion = {eds}; DELETE FROM PagoVenta WHERE IdEstacion = {eds};
+                DELETE FROM RestriccionDia WHERE IdRestriccionVehiculo IN {rv};
                 DELETE FROM RestriccionEstacion WHERE IdRestriccionVehiculo IN {rv};
                 DELETE FROM RestriccionFamiliaProducto WHERE IdRestriccionVehiculo IN {rv};
                 DELETE FROM RestriccionVehiculo WHERE IdPropietarioEDS = {eds}; DELETE FROM Vehiculo WHERE IdPropietarioEDS = {eds};
@@ -181,6 +177,22 @@ namespace Tests
             Assert.Equal(new object[] { 300000m, 500000m, "Flota 1413", "P1413", "I1413" }, new object[] { r.saldoDisponible, r.saldoAprobacion, r.nombreCliente, r.placa, r.nroTarjeta });
             r = PosContext.Servicio().SolicitaSaldo(1413, "I1413", "IBUTT", "1");
             Assert.Equal(new object[] { 0m, "Clave del identificador incorrecta" }, new object[] { r.saldoDisponible, r.mensaje });
+        }
+
+        [Fact]
+        public void W14_CreditosDeContingenciaYVentaDeEfectivoACredito()
+        {
+            int cuenta = Flota(1417)[1];
+            DataRowCollection filas = PosContext.Servicio().traerCreditosContingencia(1417, DateTime.Now.AddDays(-1)).Tables[0].Rows;
+            Assert.Equal(new object[] { "I1417 T1417", "P1417", 300000m }, new object[] { string.Join(" ", new[] { filas[0]["Identificador"], filas[1]["Identificador"] }.OrderBy(x => x)),
+                filas[1]["Placa"], Convert.ToDecimal(filas[1]["SaldoActual"]) });
+            Assert.Empty(PosContext.Servicio().traerCreditosContingencia(1417, DateTime.Now.AddHours(1)).Tables[0].Rows);
+            Sql(@"INSERT INTO Venta (IdEstacion, IdVentaLocal, Dinero, Volumen, IdTipoTransaccion) VALUES (1417, 5, 40000, 4, 'EFEC');
+                INSERT INTO PagoVenta (IdVentaLocal, IdEstacion, IdFormaPago, Valor) VALUES (5, 1417, 'EFE', 40000);");
+            for (int i = 0; i < 2; i++) PosContext.Servicio().ConvertirVentaEfectivoACredito(5, 1417, "T1417", "TAG");
+            Assert.Equal(new object[] { "CRED", "P1417", "CREDI", 260000m }, new object[] { Sql("SELECT IdTipoTransaccion FROM Venta WHERE IdEstacion = 1417"),
+                Sql("SELECT Placa FROM Venta WHERE IdEstacion = 1417"), Sql("SELECT IdFormaPago FROM PagoVenta WHERE IdEstacion = 1417"),
+                new CuentaClienteEDSBL().TraerCuentaClienteEDS(cuenta).SaldoActual });
         }
 
         [Fact]
