@@ -402,20 +402,22 @@ BEGIN
   WHERE v.IdEstacion = IdEstacion AND v.IdVentaLocal = IdVentaLocal;
 END $$
 
--- Preset sent to a dispenser over MQTT (no POS terminal)
+-- Preset sent to a dispenser over MQTT (DispensadorBL.enviarPreset, no POS terminal): station and local numbers from
+-- the grade of the dispenser's position; IdProgramacion = the new id (as 10_MensajeDA_extra.sql had it)
 DROP PROCEDURE IF EXISTS IOT_InsertarProgramacion $$
 CREATE PROCEDURE IOT_InsertarProgramacion(IN ValorProgramado DOUBLE, IN Placa VARCHAR(20), IN Kilometraje INT, IN IdPosicion INT,
   IN IdDispensador VARCHAR(50), IN IdTipoTransaccion VARCHAR(10), IN IdGrado INT, IN IdentificadorWeb VARCHAR(100),
   IN IdTipoProgramacion VARCHAR(10), IN Precio DECIMAL(18,3), OUT IdProgramacion INT)
 BEGIN
   INSERT INTO ProgramacionVenta (FechaProgramacion, IdEstacion, IdTipoProgramacion, ValorProgramado, Placa, Kilometraje,
-    IdDispensador, IdPosicion, NumeroPosicionLocal, IdGrado, IdTipoTransaccion, IdentificadorWeb, Precio)
-  SELECT NOW(), i.IdEstacion, IdTipoProgramacion, ValorProgramado, Placa, Kilometraje, IdDispensador, IdPosicion,
-    vp.NumeroPosicionLocal, NULLIF(IdGrado, 0), IdTipoTransaccion, IdentificadorWeb, Precio
-  FROM Dispensador d JOIN Isla i ON i.IdIsla = d.IdIsla
-  LEFT JOIN vPosicion vp ON vp.IdPosicion = IdPosicion
-  WHERE d.IdDispensador = IdDispensador;
-  SET IdProgramacion = IF(ROW_COUNT() > 0, LAST_INSERT_ID(), 0);
+    IdDispensador, IdPosicion, NumeroPosicionLocal, IdGrado, NumeroGradoLocal, IdTipoTransaccion, IdentificadorWeb, Precio)
+  SELECT NOW(), g.IdEstacion, IdTipoProgramacion, ValorProgramado, Placa, Kilometraje, IdDispensador, IdPosicion,
+    g.NumeroPosicionLocal, IdGrado, g.NumeroGradoLocal, IdTipoTransaccion, IdentificadorWeb, Precio
+  FROM vGrado g WHERE g.IdGrado = IdGrado AND g.IdPosicion = IdPosicion AND g.IdDispensador = IdDispensador;
+  IF ROW_COUNT() = 0 THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'IOT_InsertarProgramacion: grado no existe';
+  END IF;
+  SET IdProgramacion = LAST_INSERT_ID();
 END $$
 
 -- Programming of a sale (IdVenta)
