@@ -18,12 +18,7 @@ BEGIN
   WHERE c.IdCorteProgramado = IdCorteProgramado;
 END $$
 
-DROP PROCEDURE IF EXISTS IOT_TraerCortesProgramadosEstacion $$
-CREATE PROCEDURE IOT_TraerCortesProgramadosEstacion(IN IdEstacion INT)
-BEGIN
-  SELECT c.IdCorteProgramado, c.IdEstacion, c.Hora, c.Dia, c.Activo
-  FROM CorteProgramado c WHERE c.IdEstacion = IdEstacion ORDER BY c.Dia, c.Hora;
-END $$
+-- IOT_TraerCortesProgramadosEstacion (also called by EstacionDA) is in 10_EstacionDA.sql
 
 DROP PROCEDURE IF EXISTS IOT_TraerCorteProgramado $$
 CREATE PROCEDURE IOT_TraerCorteProgramado(IN IdCorteProgramado INT)
