@@ -204,25 +204,80 @@ namespace Tests
 
         static DataTable PendientesDe(int eds) => new DataView(new LogTransaccionCredibancoBL().traerTransacPendientes(), "IdEstacion = " + eds, "", DataViewRowState.CurrentRows).ToTable();
 
-        // El sincronizador registra el pago aprobado (con los pagos de la venta guardada), cierra el rechazado sin pago y deja el que espera
+        // El sincronizador registra los pagos aprobados (con los pagos de la venta guardada, de combustible o de tienda), cierra
+        // el rechazado sin pago, deja el que espera, y con la anulacion aprobada quita el pago con tarjeta y marca el pago ANULADA
         [Fact]
         public void L11_SincronizarTransaccionesPendientes()
         {
             Estacion(1507);
+            Sql("DELETE FROM PagoVentaCanastilla WHERE IdVentaCanastilla = 1507150");
             EllaLix ws = PosContext.Servicio();
             string token = ws.SolicitarTokenCredibanco(1507).Split(';')[0];
             Compra(ws, 1507, "11", token);
             Compra(ws, 1507, "12", token, 78);
             Compra(ws, 1507, "13", token, 79);
+            var tienda = new VentaCanastilla { idVentaCanastilla = 1507150, idEstacion = 1507, pagoVentaCanastilla = new List<PagoVentaCanastilla> { new PagoVentaCanastilla { Valor = 10000, IdFormaPago = "CRBA", Referencia = "TEF" } } };
+            ws.DatosCompraCanastilla(1507, "150", Data(1507150), token, "S", tienda);
             Datafono(1507, "11");
             Datafono(1507, "12", "51");
+            Datafono(1507, "150");
             var bl = new LogTransaccionCredibancoBL();
             Assert.True(bl.sincronizarTransaccionesPendientes(PendientesDe(1507)));
 
-            Assert.Equal("11:1,12:1,13:0", Pendientes(1507));
+            Assert.Equal("11:1,12:1,13:0,150:1", Pendientes(1507));
             Assert.Equal("77:CRBA:6000.000,77:EFE:4000.000", Sql("SELECT GROUP_CONCAT(CONCAT(IdVentaLocal, ':', IdFormaPago, ':', Valor) ORDER BY Valor DESC) FROM PagoVenta WHERE IdEstacion = 1507"));
-            Assert.Equal("11:77", Sql("SELECT GROUP_CONCAT(CONCAT(IdTransaccion, ':', IdVenta)) FROM LogTransaccionesCredibanco WHERE IdEstacion = 1507"));
-            Assert.Equal("RESCR:77,RESCR:78", Sql("SELECT GROUP_CONCAT(CONCAT(IdTipoOperacionWeb, ':', IdVenta) ORDER BY IdVenta) FROM OperacionWeb WHERE IdEstacion = 1507"));
+            Assert.Equal("CRBA:10000.00", Sql("SELECT GROUP_CONCAT(CONCAT(IdFormaPago, ':', Valor)) FROM PagoVentaCanastilla WHERE IdVentaCanastilla = 1507150"));
+            Assert.Equal("11:77,150:1507150", Sql("SELECT GROUP_CONCAT(CONCAT(IdTransaccion, ':', IdVenta) ORDER BY IdLogTransaccion) FROM LogTransaccionesCredibanco WHERE IdEstacion = 1507"));
+            Assert.Equal("RESCR:77,RESCR:78,RESCR:1507150", Sql("SELECT GROUP_CONCAT(CONCAT(IdTipoOperacionWeb, ':', IdVenta) ORDER BY IdVenta) FROM OperacionWeb WHERE IdEstacion = 1507"));
+
+            string idLog = Convert.ToString(Sql("SELECT IdLogTransaccion FROM LogTransaccionesCredibanco WHERE IdEstacion = 1507 AND IdTransaccion = '11'"));
+            bl.anularLogTransacciones(1507, idLog);
+            Datafono(1507, "10011");
+            Assert.True(bl.sincronizarTransaccionesPendientes(PendientesDe(1507)));
+            Assert.Equal("EFE", Sql("SELECT GROUP_CONCAT(IdFormaPago) FROM PagoVenta WHERE IdEstacion = 1507"));
+            Assert.Equal("ANULADA", Sql($"SELECT Estado FROM LogTransaccionesCredibanco WHERE IdLogTransaccion = {idLog}"));
+            Assert.Equal("11:1,12:1,13:0,150:1,10011:1", Pendientes(1507));
+            Assert.Equal(1L, Sql("SELECT COUNT(*) FROM OperacionWeb WHERE IdEstacion = 1507 AND IdTipoOperacionWeb = 'NULCR' AND IdVenta = 77"));
+        }
+
+        // Estacion eds de codigo Redeban RB{eds}: ventas de contado en las posiciones 1 (25000, islero 3) y 2 (18000), credito en la 3
+        static SkyRedeban Redeban(int eds)
+        {
+            Sql($@"DELETE p FROM PagoRedBancaria p JOIN Venta v USING (IdVenta) WHERE v.IdEstacion = {eds};
+                DELETE FROM PagoVenta WHERE IdEstacion = {eds}; DELETE FROM Venta WHERE IdEstacion = {eds}; DELETE FROM Estacion WHERE IdEstacion = {eds};
+                INSERT INTO Estacion (IdEstacion, NombreEstacion, CodigoRedeban) VALUES ({eds}, 'EDS {eds}', 'RB{eds}');
+                INSERT INTO Venta (IdEstacion, IdVentaLocal, NumeroPosicionLocal, Dinero, IdIslero, IdTipoTransaccion, FechaFinal)
+                  VALUES ({eds}, 1, 1, 25000, 3, 'EFEC', NOW()), ({eds}, 2, 2, 18000, 4, 'EFEC', NOW()), ({eds}, 3, 3, 9000, 4, 'CRED', NOW());");
+            return new SkyRedeban();
+        }
+
+        [Fact]
+        public void W21_DatafonoRedebanPideLaVentaYEntregaLaRespuesta()
+        {
+            SkyRedeban sky = Redeban(1508);
+            string[] d = sky.SolicitaDatos("1", "RB1508,1").Split(',');
+            Assert.Equal("1|25000.000|3|25000.000", string.Join("|", d[0], d[1], d[6], d[8]));
+            Assert.Equal(Sql("SELECT IdVenta FROM Venta WHERE IdEstacion = 1508 AND IdVentaLocal = 1").ToString(), d[4]);
+            Assert.Equal("00", sky.EntregaRespuesta("RB1508,1", "00,123456,TDEB"));
+            Assert.Equal("TDEB:25000.000:123456|APRO", Sql("SELECT CONCAT(p.IdFormaPago, ':', p.Valor, ':', p.IdAprobacion, '|', v.IdEstadoTransaccionPago) FROM PagoVenta p JOIN Venta v USING (IdVenta) WHERE p.IdEstacion = 1508"));
+            // pagada: ya no se ofrece ni acepta otra respuesta; la anulacion (operacion 2) la encuentra aprobada
+            Assert.StartsWith("99,Error: No hay venta pendiente", sky.SolicitaDatos("1", "RB1508,1"));
+            Assert.StartsWith("99,Error: No hay venta pendiente", sky.EntregaRespuesta("RB1508,1", "00,123457,TDEB"));
+            Assert.EndsWith("ya fue aprobada previamente", sky.SolicitaDatos("2", "RB1508,1"));
+
+            // rechazada: queda RECH y se vuelve a ofrecer
+            Assert.Equal("00", sky.EntregaRespuesta("RB1508,2", "51,0,TDEB"));
+            Assert.StartsWith("1,18000.000,", sky.SolicitaDatos("1", "RB1508,2"));
+            Assert.Equal("RB1508,2;51,0,TDEB", Sql("SELECT Trama FROM LogDatafono WHERE Trama LIKE 'RB1508,2;%' ORDER BY IdLogDatafono DESC LIMIT 1"));
+        }
+
+        [Theory]
+        [InlineData("RB1509,3", "99,Error: La venta ")]          // venta a credito: no es de contado
+        [InlineData("RB1509,9", "99,Error: No hay venta pendiente en la posicion 9")]
+        [InlineData("RB1509", "99,Error: ")]                    // sin posicion
+        public void W21_SolicitudSinVentaParaElDatafono(string datosDispensador, string respuesta)
+        {
+            Assert.StartsWith(respuesta, Redeban(1509).SolicitaDatos("1", datosDispensador));
         }
     }
 }
