@@ -1,6 +1,6 @@
 #!/bin/bash
 # Build and test: starts Mosquitto on 127.0.0.1:1883 if nothing listens there, starts MariaDB and loads the schema
-# (scripts/db.sh), builds BackEnd.sln and runs the xunit tests (tests/Tests.csproj) under Mono through `dotnet test`.
+# (scripts/db.sh) and the outside-service stand-ins (stubs/*/start.sh), builds BackEnd.sln and runs the xunit tests (tests/Tests.csproj) under Mono through `dotnet test`.
 # Extra arguments go to `dotnet test` (e.g. --filter MqttTests).
 set -e
 cd "$(dirname "$0")/.."
@@ -14,5 +14,6 @@ if ! listening 1883; then
     listening 1883 || { echo "test.sh: Mosquitto did not start" >&2; exit 1; }
 fi
 [ ! -f scripts/db.sh ] || bash scripts/db.sh
+for s in stubs/*/start.sh; do bash "$s"; done
 dotnet build BackEnd.sln -nologo -v q -clp:NoSummary -nodeReuse:false || { echo "test.sh: build failed" >&2; exit 1; }
 dotnet test tests/Tests.csproj -nologo -nodeReuse:false "$@"

@@ -8,7 +8,7 @@ BEGIN
   SELECT a.IdAutorizacionOnLine, a.FechaSolicitud, a.IdentificadorWeb, a.IdEstacion, a.IdDispensador,
          COALESCE(a.NumeroPosicionLocal, 0) AS NumeroPosionLocal, COALESCE(a.IdProducto, 0) AS IdProducto,
          pr.Nombre AS NombreProducto, a.IdEstadoAutorizacion, COALESCE(a.Kilometraje, 0) AS Kilometraje,
-         COALESCE(a.IdIslero, 0) AS IdIslero, CONCAT_WS(' ', i.Nombres, i.Apellidos) AS NombreIslero,
+         COALESCE(a.IdIslero, 0) AS IdIslero, i.Nombres AS NombreIslero, i.Apellidos AS ApellidoIslero,
          COALESCE(a.FechaInicioTurno, a.FechaSolicitud) AS FechaInicioTurno, a.FechaAutorizacion, a.Saldo, a.Dinero,
          a.Volumen, a.Precio, a.IdVenta, a.IdCuentaCliente, a.VentaZero, a.EsDinero, a.Nombre, a.NIT, a.Placa,
          a.IdFormaPago, f.FormaPago, a.IdTipoSistema, ts.TipoSistema, a.Mensaje

@@ -70,6 +70,12 @@ BEGIN
     Venta.Precio = COALESCE(Precio, 0), Venta.FechaFinal = FechaFinVenta, Venta.VolumenFinal = CantidadFinal,
     Venta.DineroFinal = ValorFinal, Venta.DineroNeto = COALESCE(Valor, 0) - Venta.Descuento,
     Venta.Placa = COALESCE(Placa, Venta.Placa), Venta.Kilometraje = COALESCE(Kilometraje, Venta.Kilometraje);
+  -- a sale on an authorised SKY credit is charged to the customer's account once
+  UPDATE AutorizacionOnLine a JOIN CuentaClienteEDS c ON c.IdCuentaCliente = a.IdCuentaCliente
+  SET c.SaldoActual = c.SaldoActual - COALESCE(Valor, 0),
+      a.IdVenta = (SELECT v.IdVenta FROM Venta v WHERE v.IdEstacion = vEstacion AND v.IdVentaLocal = vLocal)
+  WHERE a.IdEstacion = vEstacion AND a.NumeroAutorizacionOnLine = NumeroAutorizacionOnLine
+    AND a.IdEstadoAutorizacion = 'AUTOR' AND a.IdTipoSistema = 'SKY' AND a.IdVenta IS NULL;
   SELECT vLocal AS IdVentaLocal;
 END $$
 
