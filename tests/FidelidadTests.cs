@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Configuration;
 using System.Data;
-using System.Diagnostics;
-using System.IO;
 using System.Net;
-using System.Reflection;
 using System.Web.Services.Protocols;
 using Entidades;
 using IOTControl;
@@ -23,20 +19,6 @@ namespace Tests
     public class FidelidadTests
     {
         const string Venta1 = "http://127.0.0.1:8092/venta/v1.0/venta", Voucher = "http://127.0.0.1:8092/validacionvoucher/v1.0/validacionvoucher";
-
-        static FidelidadTests()
-        {
-            var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(d.FullName, "BackEnd.sln"))) d = d.Parent;
-            foreach (string stub in new[] { "Leal", "Satelite", "Campeon" })
-                Process.Start("bash", $"\"{d.FullName}/stubs/{stub}/start.sh\"").WaitForExit();
-            // Direcciones de Web.config que tests/App.config aun no trae
-            NameValueCollection ajustes = ConfigurationManager.AppSettings;
-            if (ajustes["urlLealPuntos"] != null) return;
-            typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ajustes, false);
-            ajustes["urlLealPuntos"] = ajustes["urlLealCoins"] = "http://127.0.0.1:8091";
-            ajustes["urlCampeon"] = "http://127.0.0.1:8093/fide/ws/rest/api.php";
-        }
 
         static object Sql(string sql)
         {

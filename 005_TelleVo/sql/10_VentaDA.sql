@@ -435,8 +435,8 @@ BEGIN
   WHERE v.IdVenta = IdVenta;
 END $$
 
--- Loyalty accumulations not yet sent to the loyalty system of the programming (SATE, LEAL, PCOL Puntos Colombia,
--- CAMPE Campeon), of the stations of an environment (Estacion.Ambiente)
+-- Loyalty accumulations not yet sent to the loyalty system of the programming (SATE, LEAL, PNCOL Puntos Colombia,
+-- FIDCA Campeon), of the stations of an environment (Estacion.Ambiente)
 CREATE OR REPLACE VIEW vFidelizacionVenta AS
 SELECT p.IdProgramacionVenta, p.IdTipoSistemaFidelidad, p.IdTipoIdentificacionFidelidad, p.IdentificacionFidelidad,
        p.PuntajeFidelidad, p.Acumula, p.Redime, p.SincronizadoFidelidad, e.Ambiente, v.IdVenta, v.IdVentaLocal, v.IdEstacion,
@@ -465,14 +465,14 @@ CREATE PROCEDURE IOT_TraerFidelizacionVentasNoSincronizadasPuntosColombia(IN Amb
   IN IdVentaLocal INT)
 BEGIN
   SELECT f.* FROM vFidelizacionVenta f
-  WHERE (Ambiente IS NULL OR f.Ambiente = Ambiente) AND f.IdTipoSistemaFidelidad = 'PCOL'
+  WHERE (Ambiente IS NULL OR f.Ambiente = Ambiente) AND f.IdTipoSistemaFidelidad = 'PNCOL'
     AND f.IdEstacion = IdEstacion AND f.IdVentaLocal = IdVentaLocal;
 END $$
 
 DROP PROCEDURE IF EXISTS IOT_TraerFidelizacionVentasNoSincronizadasCampeo $$
 CREATE PROCEDURE IOT_TraerFidelizacionVentasNoSincronizadasCampeo(IN Ambiente VARCHAR(20))
 BEGIN
-  SELECT f.* FROM vFidelizacionVenta f WHERE f.Ambiente = Ambiente AND f.IdTipoSistemaFidelidad = 'CAMPE' ORDER BY f.IdVenta;
+  SELECT f.* FROM vFidelizacionVenta f WHERE f.Ambiente = Ambiente AND f.IdTipoSistemaFidelidad = 'FIDCA' ORDER BY f.IdVenta;
 END $$
 
 DROP PROCEDURE IF EXISTS IOT_ActualizarSincronizadoFidelizacion $$
