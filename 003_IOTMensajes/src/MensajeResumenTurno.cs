@@ -481,9 +481,7 @@ namespace IOTMensajes
             if (VentasPuntoRed.Rows[0]["TipoTransaccion"].ToString() != "0")
             {
                 txtMensaje += "________ PUNTO RED ______\r\n";
-                txtMensaje += ";#";
 
-                txtMensaje = "AT+CP;D3;";
                 decimal totalPuntoRed = 0;
                 for (int i = 0; i < VentasPuntoRed.Rows.Count; i++)
                 {
@@ -491,7 +489,6 @@ namespace IOTMensajes
                     totalPuntoRed = decimal.Parse(VentasPuntoRed.Rows[i]["Dinero"].ToString());
                     txtMensaje += VentasPuntoRed.Rows[i]["TipoTransaccion"].ToString() + ": " + totalPuntoRed.ToString("N2") + "\r\n";
                 }
-                txtMensaje += ";#";
             }
             txtMensaje += "\n";
 

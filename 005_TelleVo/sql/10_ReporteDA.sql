@@ -472,12 +472,13 @@ BEGIN
 END $$
 
 -- Puntored sales of a shift (FechaInicioTurno given) or of a range (IdIslero NULL: every attendant), by kind and operator
+-- (columns TipoTransaccion and Dinero as MensajeResumenTurno prints them)
 DROP PROCEDURE IF EXISTS IOT_TraerReporteConsolidadoPuntored $$
 CREATE PROCEDURE IOT_TraerReporteConsolidadoPuntored(IN IdEstacion INT, IN IdIslero INT, IN FechaInicioTurno DATETIME,
   IN FechaInicial DATETIME, IN FechaFinal DATETIME)
 BEGIN
   SELECT IF(COALESCE(t.Categoria, '') = '', 'RECARGA', 'PAQUETE') AS TipoTransaccion, t.Operador, COUNT(*) AS TotalTransacciones,
-         SUM(t.Valor) AS TotalDinero
+         SUM(t.Valor) AS Dinero
   FROM PuntoredTransaccion t
   WHERE t.IdEstacion = IdEstacion AND COALESCE(t.Estado, '') <> 'RECHAZADA' AND (IdIslero IS NULL OR t.IdIslero = IdIslero)
     AND IF(FechaInicioTurno IS NOT NULL, t.FechaInicioTurno = FechaInicioTurno, t.Fecha BETWEEN FechaInicial AND FechaFinal)

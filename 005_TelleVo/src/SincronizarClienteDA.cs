@@ -76,8 +76,8 @@ namespace TelleVo
                     }
 
                     string query = "UPDATE [dbo].[" + nombreTabla.Replace("]", "]]") + "]" +
-                              "SET [SincronizadoBDC] = 1" +
-                              "WHERE " + campoAConsultar + "=" + idVenta + "";
+                              " SET [SincronizadoBDC] = 1" +
+                              " WHERE " + campoAConsultar + "=" + idVenta + "";
 
 
                     SqlCommand command = new SqlCommand(query, conexion);
@@ -111,7 +111,7 @@ namespace TelleVo
                     conexionLocal.Open();
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [dbo].[VentaOnline]" +
+                        " INSERT INTO [VentaOnline]" +
                                "([IdAutorizacionOnline]" +
                                ",[IdVenta]" +
                                ",[FechaSolicitud]" +
@@ -128,8 +128,8 @@ namespace TelleVo
                                "(" +
                                auto.IdAutorizacionOnLine + "," +//IdAutorizacionOnline
                                auto.IdVenta + "," +//IdVenta
-                               "'" + auto.FechaSolicitud.ToString("yyyyMMdd HH:mm:ss") + "'," +//FechaSolicitud
-                               "'" + auto.FechaAutorizacion.ToString("yyyyMMdd HH:mm:ss") + "'," +//FechaAutorizacion
+                               "'" + auto.FechaSolicitud.ToString("yyyy-MM-dd HH:mm:ss") + "'," +//FechaSolicitud
+                               "'" + auto.FechaAutorizacion.ToString("yyyy-MM-dd HH:mm:ss") + "'," +//FechaAutorizacion
                                "@Nombre," +//Nombre
                                "@NIT," +//NIT
                                "@CuentaCliente," +//CuentaCliente
@@ -189,7 +189,7 @@ namespace TelleVo
                     conexionLocal.Open();
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [dbo].[Turno] " +
+                        " INSERT INTO [Turno] " +
                                "([IdTurnoLocal]" +
                                ",[IdIslero]" + 
                                ",[FechaApertura]" +
@@ -202,8 +202,8 @@ namespace TelleVo
                                "(" +
                                turno.IdTurnoLocal + "," +//IdTurnoLocal
                                turno.IdIslero + "," +//IdIslero
-                               "'" + turno.FechaApertura.ToString("yyyyMMdd HH:mm:ss") + "'," +//FechaApertura
-                               "'" + turno.FechaCierre.ToString("yyyyMMdd HH:mm:ss") + "'," +//FechaCierre
+                               "'" + turno.FechaApertura.ToString("yyyy-MM-dd HH:mm:ss") + "'," +//FechaApertura
+                               "'" + turno.FechaCierre.ToString("yyyy-MM-dd HH:mm:ss") + "'," +//FechaCierre
                                "@Posiciones," +//Posiciones
                                turno.NumeroTerminalLocal + "," +//NumeroTerminalLocal
                                "@Documento," +//Documento
@@ -240,7 +240,7 @@ namespace TelleVo
                     provider.CurrencyDecimalSeparator = ".";
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [dbo].[DetalleVentaCanasta]" +
+                        " INSERT INTO [DetalleVentaCanasta]" +
                                "([IdVentaCanastilla]" +
                                ",[CodigoBarras]" +
                                ",[ProductoCanasta]" +
@@ -283,8 +283,8 @@ namespace TelleVo
                     conexion.Open();
 
                     String query = "UPDATE [dbo].[Turno]" +
-                              "SET [SincronizadoBDC] = 1" +
-                              "WHERE [IdTurno] =" + idTurno;
+                              " SET [SincronizadoBDC] = 1" +
+                              " WHERE [IdTurno] =" + idTurno;
 
                     SqlCommand command = new SqlCommand(query, conexion);
                     command.ExecuteNonQuery();
@@ -311,11 +311,11 @@ namespace TelleVo
 
                     String query =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " UPDATE [dbo].[VentaCombustible] " +
+                        " UPDATE [VentaCombustible] " +
                         "SET " +
-                        " [FechaFinTurno] = '" + turno.fechaCierre.ToString("yyyyMMdd HH:mm:ss") + "' " +
+                        " [FechaFinTurno] = '" + turno.fechaCierre.ToString("yyyy-MM-dd HH:mm:ss") + "' " +
                         "WHERE [IdVendedor] = " + turno.idIslero + " " +
-                        "and [FechaInicioTurno] = '" + turno.fechaApertura.ToString("yyyyMMdd HH:mm:ss") + "' " +
+                        "and [FechaInicioTurno] = '" + turno.fechaApertura.ToString("yyyy-MM-dd HH:mm:ss") + "' " +
                         "and [IdEstacion] = " + sincronizar.IdEstacion;
 
                     SqlCommand command = new SqlCommand(query, conexionLocal);
@@ -406,7 +406,7 @@ namespace TelleVo
 
                     command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " UPDATE [dbo].[VentaCanasta] " +
+                        " UPDATE [VentaCanasta] " +
                         "SET [Prefijo] = @Prefijo" +
                         ",[NoRecibo] = @NoRecibo" +
                         ",[Vendedor] = @Vendedor" +
@@ -496,7 +496,7 @@ namespace TelleVo
                     {
                         command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [dbo].[VentaCanasta] " +
+                        " INSERT INTO [VentaCanasta] " +
                                "([IdVentaCanastilla]" +
                                ",[Prefijo]" +
                                ",[NoRecibo]" +
@@ -607,7 +607,7 @@ namespace TelleVo
                     conexionLocal.Open();
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [dbo].[PagoVentaCanasta]" +
+                        " INSERT INTO [PagoVentaCanasta]" +
                                "([IdVentaCanastilla]" +
                                ",[FormaPago]" +
                                ",[Valor]" +
@@ -678,7 +678,7 @@ namespace TelleVo
                     {
                         command.CommandText =
                             "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                            " DELETE FROM [dbo].[PagoVentaCombustible] " +
+                            " DELETE FROM [PagoVentaCombustible] " +
                             " WHERE [IdVenta] = @IdVenta";
 
                         command.ExecuteNonQuery();
@@ -686,7 +686,7 @@ namespace TelleVo
 
                     command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [dbo].[PagoVentaCombustible]" +
+                        " INSERT INTO [PagoVentaCombustible]" +
                                "([IdVenta]" +
                                ",[FormaPago]" +
                                ",[Valor]" +
@@ -777,7 +777,7 @@ namespace TelleVo
 
                     command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " UPDATE [dbo].[VentaCombustible] " +
+                        " UPDATE [VentaCombustible] " +
                         "SET [TipoTransaccion] = @TipoTransaccion" +
                             ",[Placa] = @Placa" +
                             ",[Kilometraje] = @Kilometraje" +
@@ -816,7 +816,7 @@ namespace TelleVo
                     {
                         command.CommandText =
                             "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                            " INSERT INTO [dbo].[VentaCombustible]" +
+                            " INSERT INTO [VentaCombustible]" +
                                    "([IdVenta]" +
                                    ",[IdVentaLocal]" +
                                    ",[IdEstacion]" + 
@@ -961,7 +961,7 @@ namespace TelleVo
 
         private static string NombreBDEntreCorchetes(string nombreBD)
         {
-            return "[" + nombreBD.Replace("]", "]]") + "]";
+            return "[" + nombreBD.Replace("]", "]]") + "];";
         }
 
     }//Class SincronizarClienteDA

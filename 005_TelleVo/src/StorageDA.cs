@@ -69,7 +69,7 @@ namespace TelleVo
                     cmd.Parameters.AddWithValue("@IdTanque", idTanque);
                     cmd.Parameters.AddWithValue("@FechaMedicion", FechaMedicion.ToString("yyyy-MM-dd HH:mm:ss"));
 
-                    cmd.ExecuteNonQuery();
+                    resultado = cmd.ExecuteNonQuery() > 0;
 
                     conexion.Close();
                 }
@@ -120,7 +120,7 @@ namespace TelleVo
                     conexion.Open();
                     SqlCommand cmd = new SqlCommand("UPDATE MovimientoTanque SET SincronizadoStorage = 1 WHERE IdMovimientoTanque IN (" + listado + ")", conexion);
 
-                    cmd.ExecuteNonQuery();
+                    resultado = cmd.ExecuteNonQuery() > 0;
 
                     conexion.Close();
                 }
@@ -169,7 +169,7 @@ namespace TelleVo
                     conexion.Open();
                     SqlCommand cmd = new SqlCommand("UPDATE Venta SET SincronizadoStorage = 1 WHERE IdVenta IN (" + listado + ")", conexion);
 
-                    cmd.ExecuteNonQuery();
+                    resultado = cmd.ExecuteNonQuery() > 0;
 
                     conexion.Close();
                 }
