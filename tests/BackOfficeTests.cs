@@ -45,7 +45,8 @@ namespace Tests
         // Devuelve el IdIslero.
         static int Estacion(int eds)
         {
-            string sql = $"DELETE FROM Posicion WHERE IdDispensador = 'B{eds}'; DELETE FROM Dispensador WHERE IdDispensador = 'B{eds}'; DELETE FROM Paquete WHERE Topic = '{eds}';";
+            string sql = $"DELETE FROM Posicion WHERE IdDispensador = 'B{eds}'; DELETE FROM Dispensador WHERE IdDispensador = 'B{eds}'; DELETE FROM Paquete WHERE Topic = '{eds}';"
+                + $"DELETE p FROM PuntoredPagoVenta p JOIN PuntoredTransaccion t ON t.IdTransaccion = p.IdTransaccionPuntored WHERE t.IdEstacion = {eds};";
             foreach (string d in ("dbolocal.PagoVentaCombustible IdVenta Venta,dbolocal.VentaOnline IdVenta Venta,dbolocal.Turno IdIslero Islero,"
                 + "dbolocal.DetalleVentaCanasta,dbolocal.PagoVentaCanasta,DetalleVentaCanastilla,PagoVentaCanastilla,TurnoTotales IdTurno Turno,"
                 + "AlturasTanque IdTanque Tanque,AforoTanque IdTanque Tanque,Grado IdTanque Tanque").Split(','))
@@ -54,7 +55,7 @@ namespace Tests
                 sql += $"DELETE FROM {t[0]} WHERE {t[1]} IN (SELECT {t[1]} FROM {t[2]} WHERE IdEstacion = {eds});";
             }
             foreach (string t in ("dbolocal.VentaCombustible dbolocal.VentaCanasta PagoVenta AutorizacionOnLine Venta ConsignacionTurno Turno Corte Islero BDCliente "
-                + "PuntoredTransaccion PuntoredHistorialSaldo PuntoredCuentaEDS VentaCanastilla Isla Tanque Estacion").Split(' '))
+                + "PuntoredTransaccion PuntoredHistorialSaldo PuntoredCuentaEDS LogOperacion MovimientoTanque VentaCanastilla Isla Tanque Estacion").Split(' '))
                 sql += $"DELETE FROM {t} WHERE IdEstacion = {eds};";
             return Convert.ToInt32(Sql(sql + $@"
                 DELETE FROM ProductoCanastilla WHERE IdPropietarioEDS = {eds}; DELETE FROM Producto WHERE IdProducto = {eds};
@@ -179,7 +180,12 @@ namespace Tests
             int paquete = int.Parse(dao.insertarTransaccionPuntored(1704, Dia.AddHours(6), 1, 0, Dia.AddHours(9), "PROCESO", 15000f, "3007654321", "2", "Movistar", "3", "Datos", "4", "1GB", "SKU2"));
             Assert.StartsWith("Error", dao.insertarTransaccionPuntored(1704, Dia, 1, 0, Dia, "PROCESO", 1000000f, "300", "1", "Claro", "", "", "", "", "SKU1"));
             Assert.True(dao.actualizarTransaccionPuntored(paquete, "RECHAZADA", "Sin cupo", "05", "P1").Result > 0);
-            Assert.NotEmpty(dao.insertarPagoVentaPuntored(paquete - 1, "CREDI", 10000f, "R1"));
+            int pago = int.Parse(dao.insertarPagoVentaPuntored(paquete - 1, "CREDI", 10000f, "R1"));
+            var pagos = new List<PagoVentaPuntored> { new PagoVentaPuntored { idPuntoredTransaccion = paquete - 1, idFormaPago = "CREDI", valor = 4000f },
+                new PagoVentaPuntored { idPuntoredTransaccion = paquete - 1, idFormaPago = "PREPA", valor = 6000f } };
+            Assert.False(new DAOPuntored().cambiarFormaPagoPuntored(pagos.Take(1).ToList(), 10000, pago));
+            Assert.True(new DAOPuntored().cambiarFormaPagoPuntored(pagos, 10000, pago));
+            Assert.Equal("CREDI:4000 PREPA:6000", Sql($"SELECT GROUP_CONCAT(IdFormaPago, ':', ROUND(Valor) ORDER BY IdFormaPago SEPARATOR ' ') FROM PuntoredPagoVenta WHERE IdTransaccionPuntored = {paquete - 1}"));
             Assert.Equal(1, dao.insertarRegistroLogOperaciones(1704, "PUNTORED", "Recarga 3001234567").Result);
 
             Assert.Equal(1, P.ActualizarCuentaPuntored(1704, null, 3m, null));
