@@ -305,13 +305,10 @@ namespace Tests
             bl.EliminarDispensador("B1707");
             bl.EliminarByIdEstacion("Isla", 1707);
 
-            Assert.Equal("0", Sql($@"SELECT (SELECT COUNT(*) FROM Venta WHERE IdEstacion = 1707) + (SELECT COUNT(*) FROM PagoVenta WHERE IdEstacion = 1707)
-                + (SELECT COUNT(*) FROM VentaCanastilla WHERE IdEstacion = 1707) + (SELECT COUNT(*) FROM Turno WHERE IdEstacion = 1707)
-                + (SELECT COUNT(*) FROM TurnoTotales WHERE IdTurno = {idTurno}) + (SELECT COUNT(*) FROM ConsignacionTurno WHERE IdEstacion = 1707)
-                + (SELECT COUNT(*) FROM Paquete WHERE Topic = '1707') + (SELECT COUNT(*) FROM AlturasTanque WHERE IdTanque = {tanque})
-                + (SELECT COUNT(*) FROM AforoTanque WHERE IdTanque = {tanque}) + (SELECT COUNT(*) FROM Grado WHERE IdTanque = {tanque})
-                + (SELECT COUNT(*) FROM Posicion WHERE IdDispensador = 'B1707') + (SELECT COUNT(*) FROM Dispensador WHERE IdDispensador = 'B1707')
-                + (SELECT COUNT(*) FROM Isla WHERE IdEstacion = 1707)").ToString());
+            string[] quedan = { "Venta", "PagoVenta", "VentaCanastilla", "Turno", "ConsignacionTurno", "Isla", "TurnoTotales WHERE IdTurno = " + idTurno,
+                "Paquete WHERE Topic = '1707'", "AlturasTanque WHERE IdTanque = " + tanque, "AforoTanque WHERE IdTanque = " + tanque,
+                "Grado WHERE IdTanque = " + tanque, "Posicion WHERE IdDispensador = 'B1707'", "Dispensador WHERE IdDispensador = 'B1707'" };
+            Assert.Equal(0L, quedan.Sum(t => Convert.ToInt64(Sql("SELECT COUNT(*) FROM " + (t.Contains(" ") ? t : t + " WHERE IdEstacion = 1707")))));
         }
 
         // Recibo de Puntored desde la transaccion guardada: recarga o paquete, original o copia
