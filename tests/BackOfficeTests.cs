@@ -203,7 +203,9 @@ namespace Tests
         public void L13_Sincronizacion_CopiaVentasPagosCanastillaYTurnosALaBDCliente()
         {
             int islero = Estacion(1705);
-            Sql("INSERT INTO BDCliente (IdEstacion, NombreBD) VALUES (1705, 'dbolocal');");
+            Sql(@"INSERT INTO BDCliente (IdEstacion, NombreBD) VALUES (1705, 'dbolocal');
+                  INSERT INTO AutorizacionOnLine (IdEstacion, IdVenta, FechaSolicitud, Nombre, Saldo, IdFormaPago, IdentificadorWeb)
+                  SELECT 1705, IdVenta, '2026-04-01 06:59', 'Flota X', 90000, 'CREDI', 'TAG9' FROM Venta WHERE IdEstacion = 1705 AND IdVentaLocal = 1;");
             var bl = new SincronizadorBL();
             BDSincronizarModel bd = bl.traerClientesXSincronizar().Single(b => b.IdEstacion == 1705);
             Assert.False(bl.InsertarVentaBdCliente(bl.traerVentaPendientesXSincronizar(1705)[0], new BDSincronizarModel { IdEstacion = 1705, NombreBD = "noexiste" }));
@@ -211,6 +213,8 @@ namespace Tests
             foreach (VentaBDClienteModel venta in bl.traerVentaPendientesXSincronizar(1705))
             {
                 Assert.True(bl.InsertarVentaBdCliente(venta, bd));
+                AutorizacionBDClienteModel auto = bl.traerAutorizacionesXSincronizar(venta.IdVenta);
+                Assert.True(auto.IdVenta == 0 || bl.InsertarAutorizacionBdCliente(auto, bd));
                 foreach (PagoVentaModel pago in bl.traerPagoVentaXSincronizar(venta.IdVenta))
                     Assert.True(bl.InsertarFormaPagoCombustible(pago, bd, venta.IdTurno, venta.DineroNeto));
                 bl.ActualizarEstadoSincronizador(venta.IdVenta, "Venta");
@@ -231,11 +235,13 @@ namespace Tests
                 Assert.True(bl.ActualizarEstadoTurno(t.IdTurno));
             }
 
-            Assert.Equal("2|15.000|100000.000|11900.00|Gaseosa|17059 2026-04-01 14:00:00", Sql($@"SELECT CONCAT_WS('|', COUNT(*), SUM(Volumen),
+            Assert.Equal("2|15.000|100000.000|11900.00|Gaseosa|17059 2026-04-01 14:00:00|Flota X 90000.000 Credito TAG9 2026-04-01 06:59:00", Sql($@"SELECT CONCAT_WS('|', COUNT(*), SUM(Volumen),
                 (SELECT SUM(Valor) FROM dbolocal.PagoVentaCombustible p JOIN Venta v USING (IdVenta) WHERE v.IdEstacion = 1705),
                 (SELECT ValorNeto FROM dbolocal.VentaCanasta WHERE IdEstacion = 1705), (SELECT MAX(ProductoCanasta) FROM dbolocal.DetalleVentaCanasta d
                   JOIN VentaCanastilla v USING (IdVentaCanastilla) WHERE v.IdEstacion = 1705),
-                (SELECT CONCAT(Documento, ' ', FechaCierre) FROM dbolocal.Turno WHERE IdIslero = {islero})) FROM dbolocal.VentaCombustible WHERE IdEstacion = 1705"));
+                (SELECT CONCAT(Documento, ' ', FechaCierre) FROM dbolocal.Turno WHERE IdIslero = {islero}),
+                (SELECT GROUP_CONCAT(CONCAT_WS(' ', o.Nombre, o.Saldo, o.FormaPago, o.IdentificadorWeb, o.FechaSolicitud)) FROM dbolocal.VentaOnline o JOIN Venta v USING (IdVenta)
+                  WHERE v.IdEstacion = 1705)) FROM dbolocal.VentaCombustible WHERE IdEstacion = 1705"));
             Assert.Empty(bl.traerVentaPendientesXSincronizar(1705));
             Assert.Empty(bl.traerVentaCanastillaXSincronizar(1705));
             Assert.Empty(bl.traerTurnosXSincronizar(1705));
