@@ -151,9 +151,12 @@ namespace Tests
             Estacion(1703);
             Sql(@"INSERT INTO Paquete (IdDispositivo, Comando, Mensaje, Topic, FechaIngreso) VALUES ('B1703', 'AT+R0', 'AT+R0;1;#', '1703', NOW());
                   INSERT INTO AutorizacionOnLine (IdEstacion, IdentificadorWeb, IdEstadoAutorizacion, FechaSolicitud)
-                  VALUES (1703, 'TAG1', 'RECHA', '2026-04-01 07:00'), (1703, 'TAG2', 'APROB', '2026-04-01 07:05');");
+                  VALUES (1703, 'TAG1', 'RECHA', '2026-04-01 07:00'), (1703, 'TAG2', 'APROB', '2026-04-01 07:05');
+                  DELETE FROM OperacionWeb WHERE IdEstacion = 1703;
+                  INSERT INTO OperacionWeb (IdEstacion, FechaPeticion, FechaRespuesta, Peticion, Respuesta) VALUES (1703, '2026-04-01 07:01', '2026-04-01 07:01', 'p', 'r');");
             Assert.Contains(new LogBL().TraerLogPaquetes(DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(5)), p => p.IdDispositivo == "B1703");
             Assert.Contains(new MensajeBL("AT+R0;1;#", "EDS/br1703/B1703").traerUltimosMensajes().Rows.Cast<DataRow>(), r => (string)r["Topic"] == "1703");
+            Assert.Equal("p r", new LogBL().TraerOperacionWeb(Dia, Dia.AddDays(1), 1703).Select(o => o.Peticion + " " + o.Respuesta).Single());
             Assert.Equal("TAG1", new AutorizacionOnlineBL().TraerAutorizacionesOnlineRechazadas(1703, Dia, Dia.AddDays(1)).Single().IdentificadorWeb);
         }
 
