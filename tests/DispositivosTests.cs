@@ -137,8 +137,9 @@ namespace Tests
             { UseShellExecute = false, RedirectStandardOutput = true });
             try
             {
-                var linea = Task.Run(() => escucha.StandardOutput.ReadLine());
-                Assert.Same(linea, await Task.WhenAny(linea, Task.Delay(30000))); // "Escuchando <topic>"
+                // MQTTBL prints its own lines first: wait for "Escuchando <topic>", written once subscribed
+                var linea = Task.Run(() => { string l; while ((l = escucha.StandardOutput.ReadLine()) != null && !l.StartsWith("Escuchando")) { } return l; });
+                Assert.Same(linea, await Task.WhenAny(linea, Task.Delay(30000)));
                 var mqtt = new MQTTBL("127.0.0.1", "", "", "0");
                 Assert.Equal("", mqtt.publicar($"M{id}/br{id}/D{id}", "AT+R0;P1;D3;#", 1));
                 Assert.Equal("", mqtt.publicar($"M{id}/br{id}/D{id}", Venta, 1));
