@@ -117,28 +117,7 @@ namespace TelleVo
 
         public DataSet TraerIslas(int idEstacion)
         {
-            try
-            {
-                DataSet ds = new DataSet();
-                using (SqlCommand cmd = new SqlCommand("IOT_TraerIslas", conexion))
-                {
-                    cmd.Parameters.AddWithValue("@IdEstacion", idEstacion);
-                    cmd.CommandType = CommandType.StoredProcedure;
-                    using (SqlDataAdapter da = new SqlDataAdapter(cmd))
-                    {
-                        da.Fill(ds);
-                    }
-                }
-                return ds;
-            }
-            catch (Exception)
-            {
-                return new DataSet();
-            }
-            finally
-            {
-                conexion.Close();
-            }
+            return new CanastillaDA().TraerIslasEstacion(idEstacion);
         }
     }
 }

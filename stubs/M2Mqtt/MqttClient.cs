@@ -25,8 +25,6 @@ namespace uPLibrary.Networking.M2Mqtt.Messages
 
     public class MqttMsgUnsubscribedEventArgs : EventArgs
     {
-        public MqttMsgUnsubscribedEventArgs(ushort messageId) { MessageId = messageId; }
-        public ushort MessageId { get; }
     }
 }
 
@@ -184,7 +182,7 @@ namespace uPLibrary.Networking.M2Mqtt
                     else if (n == 4 || n == 7 || n == 9 || n == 11)
                     {
                         lock (acks) if (acks.TryGetValue(id, out var ack)) ack.Set();
-                        if (n == 11) Evento(() => MqttMsgUnsubscribed?.Invoke(this, new MqttMsgUnsubscribedEventArgs(id)));
+                        if (n == 11) Evento(() => MqttMsgUnsubscribed?.Invoke(this, new MqttMsgUnsubscribedEventArgs()));
                     }
                 }
             }
