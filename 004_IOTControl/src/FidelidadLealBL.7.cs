@@ -22,13 +22,8 @@ namespace IOTControl
 
     public class picoExep<T1, T2>
     {
-        public T1 Codigo;
-        public T2 Mensaje;
-
         public picoExep(T1 pCodigo, T2 pMensaje)
         {
-            Codigo = pCodigo;
-            Mensaje = pMensaje;
         }
     }
 }
