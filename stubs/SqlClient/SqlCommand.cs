@@ -72,7 +72,6 @@ namespace System.Data.SqlClient
     public sealed class SqlParameter
     {
         internal readonly MySqlParameter P = new MySqlParameter();
-        SqlDbType tipo;
 
         public SqlParameter() { }
         public SqlParameter(string nombre, SqlDbType tipo) { ParameterName = nombre; SqlDbType = tipo; }
@@ -84,10 +83,8 @@ namespace System.Data.SqlClient
 
         public SqlDbType SqlDbType
         {
-            get => tipo;
             set
             {
-                tipo = value;
                 switch (value)
                 {
                     case SqlDbType.BigInt: P.MySqlDbType = MySqlDbType.Int64; break;
