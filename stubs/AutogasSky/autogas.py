@@ -1,7 +1,7 @@
 # Stand-in for Autogas's Sky fleet-credit service (WCF IServiceSky over basicHttpBinding: SOAP 1.1, namespace
 # http://tempuri.org/, action http://tempuri.org/IServiceSky/<Op>), as IOTWebClient.Autogas.AutogasOnlineService
 # calls it: every argument and result is a string holding JSON (DataContractJsonSerializer). Each identifier
-# (Serial) has a credit line (second argument, default 500000) in memory: AutorizacionSuministroMO reserves an
+# (Serial) has a credit line (second argument; default 0: no credit, every authorisation refused) in memory: AutorizacionSuministroMO reserves an
 # authorisation (a Guid) of up to what is left, RegistrarVentasGasMO charges the sale to it, LiberarAutorizacionesMO
 # frees it; RegistrarVentasEfectivoMO takes cash sales. Requests without UsuarioBd/PasswordBd are refused.
 # Listens on 127.0.0.1:8096 (or the first argument).
@@ -10,7 +10,7 @@ import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from xml.sax.saxutils import escape
 
-CUPO = float(sys.argv[2]) if len(sys.argv) > 2 else 500000.0
+CUPO = float(sys.argv[2]) if len(sys.argv) > 2 else 0.0
 USADO = {}            # serial -> consumed amount
 AUTORIZACIONES = {}   # guid -> {'serial', 'estacion', 'valor', 'estado': 'PENDIENTE'|'VENDIDA'|'LIBERADA'}
 EFECTIVO = set()      # (estacion, consecutivo) of the cash sales received

@@ -1,7 +1,7 @@
 # Stand-in for Obtevik's FleetStar fleet-credit service (ProcesosFleetStar.asmx, SOAP 1.1, namespace
 # http://tempuri.org/, operation chosen by the SOAPAction header), as IOTWebClient.Obtevik.ObtevikService calls it.
 # Every call needs the Credencial header (Mono writes it in DataContract form: claveField, usuarioField, ...).
-# Each identifier has a credit line (--cupo, default 500000) in memory: SolicitarAutorizacionCredito reserves an
+# Each identifier has a credit line (second argument; default 0: no credit, every authorisation refused) in memory: SolicitarAutorizacionCredito reserves an
 # authorisation of up to what is left, RegistrarVentaCombustible charges the sale to its authorisation, LiberarCupo
 # frees an authorisation that had no sale. Listens on 127.0.0.1:8095 (or the first argument).
 import itertools, sys, threading
@@ -9,7 +9,7 @@ import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from xml.sax.saxutils import escape
 
-CUPO = float(sys.argv[2]) if len(sys.argv) > 2 else 500000.0
+CUPO = float(sys.argv[2]) if len(sys.argv) > 2 else 0.0
 PRECIO = 10000.0
 USADO = {}            # identificador -> consumed amount
 AUTORIZACIONES = {}   # id -> {'id': identificador, 'placa', 'estado': 'PENDIENTE'|'VENDIDA'|'LIBERADA'}
