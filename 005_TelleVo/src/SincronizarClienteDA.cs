@@ -111,7 +111,7 @@ namespace TelleVo
                     conexionLocal.Open();
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [VentaOnline]" +
+                        " INSERT INTO [dbo].[VentaOnline]" +
                                "([IdAutorizacionOnline]" +
                                ",[IdVenta]" +
                                ",[FechaSolicitud]" +
@@ -189,7 +189,7 @@ namespace TelleVo
                     conexionLocal.Open();
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [Turno] " +
+                        " INSERT INTO [dbo].[Turno] " +
                                "([IdTurnoLocal]" +
                                ",[IdIslero]" + 
                                ",[FechaApertura]" +
@@ -240,7 +240,7 @@ namespace TelleVo
                     provider.CurrencyDecimalSeparator = ".";
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [DetalleVentaCanasta]" +
+                        " INSERT INTO [dbo].[DetalleVentaCanasta]" +
                                "([IdVentaCanastilla]" +
                                ",[CodigoBarras]" +
                                ",[ProductoCanasta]" +
@@ -311,7 +311,7 @@ namespace TelleVo
 
                     String query =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " UPDATE [VentaCombustible] " +
+                        " UPDATE [dbo].[VentaCombustible] " +
                         "SET " +
                         " [FechaFinTurno] = '" + turno.fechaCierre.ToString("yyyy-MM-dd HH:mm:ss") + "' " +
                         "WHERE [IdVendedor] = " + turno.idIslero + " " +
@@ -406,7 +406,7 @@ namespace TelleVo
 
                     command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " UPDATE [VentaCanasta] " +
+                        " UPDATE [dbo].[VentaCanasta] " +
                         "SET [Prefijo] = @Prefijo" +
                         ",[NoRecibo] = @NoRecibo" +
                         ",[Vendedor] = @Vendedor" +
@@ -496,7 +496,7 @@ namespace TelleVo
                     {
                         command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [VentaCanasta] " +
+                        " INSERT INTO [dbo].[VentaCanasta] " +
                                "([IdVentaCanastilla]" +
                                ",[Prefijo]" +
                                ",[NoRecibo]" +
@@ -607,7 +607,7 @@ namespace TelleVo
                     conexionLocal.Open();
 
                     String query = "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [PagoVentaCanasta]" +
+                        " INSERT INTO [dbo].[PagoVentaCanasta]" +
                                "([IdVentaCanastilla]" +
                                ",[FormaPago]" +
                                ",[Valor]" +
@@ -678,7 +678,7 @@ namespace TelleVo
                     {
                         command.CommandText =
                             "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                            " DELETE FROM [PagoVentaCombustible] " +
+                            " DELETE FROM [dbo].[PagoVentaCombustible] " +
                             " WHERE [IdVenta] = @IdVenta";
 
                         command.ExecuteNonQuery();
@@ -686,7 +686,7 @@ namespace TelleVo
 
                     command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " INSERT INTO [PagoVentaCombustible]" +
+                        " INSERT INTO [dbo].[PagoVentaCombustible]" +
                                "([IdVenta]" +
                                ",[FormaPago]" +
                                ",[Valor]" +
@@ -777,7 +777,7 @@ namespace TelleVo
 
                     command.CommandText =
                         "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                        " UPDATE [VentaCombustible] " +
+                        " UPDATE [dbo].[VentaCombustible] " +
                         "SET [TipoTransaccion] = @TipoTransaccion" +
                             ",[Placa] = @Placa" +
                             ",[Kilometraje] = @Kilometraje" +
@@ -816,7 +816,7 @@ namespace TelleVo
                     {
                         command.CommandText =
                             "USE " + NombreBDEntreCorchetes(sincronizar.NombreBD) +
-                            " INSERT INTO [VentaCombustible]" +
+                            " INSERT INTO [dbo].[VentaCombustible]" +
                                    "([IdVenta]" +
                                    ",[IdVentaLocal]" +
                                    ",[IdEstacion]" + 

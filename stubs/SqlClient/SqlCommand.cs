@@ -35,7 +35,8 @@ namespace System.Data.SqlClient
             C.Connection = Connection?.C;
             C.Transaction = Transaction?.T;
             C.CommandType = CommandType;
-            C.CommandText = CommandType == CommandType.StoredProcedure ? CommandText.Replace("[", "").Replace("]", "") : CommandText;
+            // [dbo] is SQL Server's default schema; MariaDB has none: the table is in the connection's (or USE'd) database
+            C.CommandText = CommandType == CommandType.StoredProcedure ? CommandText.Replace("[", "").Replace("]", "") : CommandText.Replace("[dbo].", "");
             if (CommandType == CommandType.StoredProcedure)
                 foreach (var p in ParametrosProcedimiento())
                     if (Parameters.Buscar(p.Key) == null)
