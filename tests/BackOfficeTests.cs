@@ -100,7 +100,8 @@ namespace Tests
         public void L10_Reportes_SobreVentasTurnosCortesYCanastilla()
         {
             int islero = Estacion(1701);
-            Sql(@"INSERT INTO Corte (IdEstacion, IdCorteLocal, FechaCorte, Realizado) VALUES (1701, 1, '2026-04-01 06:00', 1), (1701, 2, '2026-04-02 06:00', 1);
+            Sql(@"INSERT INTO Corte (IdEstacion, IdCorteLocal, FechaCorte, Realizado) VALUES (1701, 1, '2026-04-01 06:00', 1), (1701, 2, '2026-04-02 06:00', 1),
+                    (1701, 3, '2026-04-02 14:00', 0);
                   INSERT INTO ConsignacionTurno (idTurno, IdIslero, IdEstacion, Billetes, Monedas, FechaInicioTurno)
                   SELECT t.IdTurno, t.IdIslero, 1701, 50000, 500, t.FechaApertura FROM Turno t WHERE t.IdEstacion = 1701;");
 
@@ -115,10 +116,13 @@ namespace Tests
             Turno turno = R.TraerTurnosPorEstacionYFecha(1701, Dia.AddHours(12)).Single();
             Assert.Equal(new object[] { 7, islero, "Luis", "1701" + "9" }, new object[] { turno.idTurnoLocal, turno.idIslero, turno.nombres, turno.cedula });
 
+            // El corte 3 sigue abierto (Realizado 0): el reporte por rango lo trae con su fecha de cierre, el del dia sin ella
             List<Cortes> cortes = R.TraerCortesPorEstacionYFecha(1701, Dia, Dia.AddDays(2));
-            Assert.Equal(2, cortes.Count);
-            Assert.Equal(cortes[0].FechaCierre, cortes[1].FechaApertura);
-            Assert.Equal(2, R.TraerCortesPorEstacionYFechaDia(1701, Dia.AddDays(1)).Single().IdCorteLocal);
+            Assert.Equal(3, cortes.Count);
+            Assert.Equal(cortes[1].FechaCierre, cortes[2].FechaApertura);
+            Assert.Equal(Dia.AddDays(1).AddHours(14), cortes[2].FechaCierre);
+            List<Cortes> delDia = R.TraerCortesPorEstacionYFechaDia(1701, Dia.AddDays(1));
+            Assert.Equal(new[] { Dia.AddDays(1).AddHours(6), default(DateTime) }, delDia.Select(c => c.FechaCierre));
 
             // Corte de las 06:00 del 2: las ventas desde las 06:00 del 1
             DataRow corte = R.TraerReporteCorte("06:00", Dia.AddDays(1), 1701).Tables[0].Rows[0];

@@ -415,21 +415,27 @@ BEGIN
 END $$
 
 -- Cuts: each opens where the station's cut before it closed (the first of the station opens at its own day)
+-- A cut runs from the station's previous cut to its own FechaCorte
+CREATE OR REPLACE VIEW vCorte AS
+  SELECT k.IdCorte, k.IdEstacion, COALESCE(k.IdCorteLocal, 0) AS IdCorteLocal, COALESCE(k.IdCorteProgramado, 0) AS Fk_IdCorteProgramado,
+         COALESCE(LAG(k.FechaCorte) OVER (PARTITION BY k.IdEstacion ORDER BY k.FechaCorte, k.IdCorte), DATE(k.FechaCorte)) AS FechaApertura,
+         k.FechaCorte, k.Realizado
+  FROM Corte k $$
+
+-- Range report: every cut closes at its FechaCorte, open ones (Realizado 0) included
 DROP PROCEDURE IF EXISTS IOT_TraerCortesPorEstacionYFecha $$
 CREATE PROCEDURE IOT_TraerCortesPorEstacionYFecha(IN IdEstacion INT, IN FechaInicial DATETIME, IN FechaFinal DATETIME)
 BEGIN
-  SELECT c.* FROM (
-    SELECT k.IdCorte, k.IdEstacion, COALESCE(k.IdCorteLocal, 0) AS IdCorteLocal, COALESCE(k.IdCorteProgramado, 0) AS Fk_IdCorteProgramado,
-           COALESCE(LAG(k.FechaCorte) OVER (ORDER BY k.FechaCorte, k.IdCorte), DATE(k.FechaCorte)) AS FechaApertura,
-           IF(k.Realizado = 1, k.FechaCorte, NULL) AS FechaCierre, k.FechaCorte
-    FROM Corte k WHERE k.IdEstacion = IdEstacion) c
-  WHERE c.FechaCorte BETWEEN FechaInicial AND FechaFinal ORDER BY c.FechaCorte;
+  SELECT c.*, c.FechaCorte AS FechaCierre FROM vCorte c
+  WHERE c.IdEstacion = IdEstacion AND c.FechaCorte BETWEEN FechaInicial AND FechaFinal ORDER BY c.FechaCorte;
 END $$
 
+-- Day report: an open cut has no FechaCierre yet
 DROP PROCEDURE IF EXISTS IOT_TraerCortesPorEstacionYFechaDia $$
 CREATE PROCEDURE IOT_TraerCortesPorEstacionYFechaDia(IN IdEstacion INT, IN Fecha DATETIME)
 BEGIN
-  CALL IOT_TraerCortesPorEstacionYFecha(IdEstacion, DATE(Fecha), DATE(Fecha) + INTERVAL 1 DAY - INTERVAL 1 SECOND);
+  SELECT c.*, IF(c.Realizado = 1, c.FechaCorte, NULL) AS FechaCierre FROM vCorte c
+  WHERE c.IdEstacion = IdEstacion AND DATE(c.FechaCorte) = DATE(Fecha) ORDER BY c.FechaCorte;
 END $$
 
 DROP PROCEDURE IF EXISTS IOT_TraerReporteDetalleVentasCanastaTurno $$
