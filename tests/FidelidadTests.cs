@@ -13,9 +13,9 @@ using Xunit;
 
 namespace Tests
 {
-    // Fidelizacion: W22 LifeMiles (Satelite), W23 Puntos Colombia, W24 Campeon, W25-W28 Leal (puntos, redencion guiada,
+    // Fidelizacion: W22 LifeMiles (Satelite), W23 Puntos Colombia (PIN y redencion), W24 Campeon, W25-W28 Leal (puntos, redencion guiada,
     // validacion, Leal Coins), W29 FSSL; FidelidadPuntosColombiaDA y CentralizadorQuadatorDA. Stand-ins stubs/Leal (8091),
-    // stubs/Satelite (8092), stubs/Campeon (8093). Cada prueba usa su propia estacion 1600-1699.
+    // stubs/Satelite (8092), stubs/Campeon (8093), stubs/PuntosColombia (8098). Cada prueba usa su propia estacion 1600-1699.
     public class FidelidadTests
     {
         const string Venta1 = "http://127.0.0.1:8092/venta/v1.0/venta", Voucher = "http://127.0.0.1:8092/validacionvoucher/v1.0/validacionvoucher";
@@ -151,18 +151,58 @@ namespace Tests
             Assert.Equal("REDLM:" + mensaje, Operaciones(eds));
         }
 
+        // Socio Puntos Colombia CC doc con 2000 puntos (stubs/PuntosColombia: 1 punto por 10 pesos) y el ultimo PIN que le llego
+        static void SocioPuntosColombia(string doc) =>
+            Stub(8098, "/stub/clientes", $"{{\"tipoDocumento\":\"CC\",\"documento\":\"{doc}\",\"nombre\":\"Socio {doc}\",\"puntos\":2000}}");
+        static string PinPuntosColombia(string doc) => Stub(8098, "/stub/pin/CC/" + doc).Split('"')[3];
+
+        // Redencion: puntos insuficientes (90000 / 10 > 2000) y PIN errado no cambian los pagos; con el PIN enviado se paga en PNCOL
         [Fact]
-        public void W23_PuntosColombia_SoloVerificaLaEstacion()
+        public void W23_PuntosColombia_ValidaPinYRedime()
         {
             Estacion(1610, false, "PNCOL");
-            Estacion(1611, false);
+            SocioPuntosColombia("1610001");
+            Sql("INSERT INTO PagoVenta (IdVentaLocal, IdEstacion, IdFormaPago, Valor) VALUES (1, 1610, 'EFE', 12000), (2, 1610, 'EFE', 90000)");
             EllaLix ws = PosContext.Servicio();
-            RespuestaValidarClientePuntosColombia habilitada = ws.ValidarClienteFidelizacionPuntosColombia(1610, "CC", "1");
-            Assert.Equal("Servicio Puntos Colombia no disponible", habilitada.mensajePer);
-            Assert.True(habilitada.errorComunicacion);
-            Assert.Equal("La estación no tiene fidelización Puntos Colombia", ws.ValidarClienteFidelizacionPuntosColombia(1611, "CC", "1").mensajePer);
-            Assert.False(ws.RedimirVentaPuntosColombia(Venta(1610, 1, 12000), "CC", "1", "1").Confirm);
-            Assert.False(ws.SolicitarPIN("CC", "1", "SMS"));
+
+            RespuestaValidarClientePuntosColombia cliente = ws.ValidarClienteFidelizacionPuntosColombia(1610, "CC", "1610001");
+            Assert.True(cliente.Confirm, cliente.mensajePer);
+            Assert.Equal("Socio 1610001", cliente.nombreCliente);
+            Assert.True(ws.SolicitarPIN("CC", "1610001", "SMS"));
+            string pin = PinPuntosColombia("1610001");
+
+            Assert.Equal("Puntos insuficientes", ws.RedimirVentaPuntosColombia(Venta(1610, 2, 90000, Pago("PNCOL", 90000)), "CC", "1610001", pin).mensajePer);
+            Assert.Equal("PIN invalido", ws.RedimirVentaPuntosColombia(Venta(1610, 1, 12000, Pago("PNCOL", 12000)), "CC", "1610001", "1" + pin).mensajePer);
+            Assert.Equal("EFE:12000", Pagos(1610, 1));
+            Assert.Equal("EFE:90000", Pagos(1610, 2));
+
+            RespuestaRedimirPuntosColombia redencion = ws.RedimirVentaPuntosColombia(Venta(1610, 1, 12000, Pago("PNCOL", 12000)), "CC", "1610001", pin);
+            Assert.True(redencion.Confirm, redencion.mensajePer);
+            Assert.Equal("PNCOL:12000*", Pagos(1610, 1));
+            Assert.Equal("PNCOL:1610001:12000:1200", Convert.ToString(Sql("SELECT CONCAT(IdTipoSistema, ':', IdentificadorWeb, ':', ROUND(Dinero), ':', PuntosRedimidos) FROM AutorizacionOnLine WHERE IdEstacion = 1610 AND IdFormaPago = 'PNCOL' AND NumeroAutorizacionOnLine LIKE 'PC%'")));
+            Assert.Equal("REDPC:Puntos insuficientes|REDPC:PIN invalido|REDPC:" + redencion.mensajePer, Operaciones(1610));
+        }
+
+        // Documento desconocido: rechazo del servicio, no error de comunicacion; estacion sin modulo PNCOL: no llega al servicio
+        [Fact]
+        public void W23_PuntosColombia_ClienteDesconocidoYEstacionSinModulo()
+        {
+            Estacion(1611, false, "PNCOL");
+            Estacion(1616, false);
+            SocioPuntosColombia("1616001");
+            EllaLix ws = PosContext.Servicio();
+
+            RespuestaValidarClientePuntosColombia desconocido = ws.ValidarClienteFidelizacionPuntosColombia(1611, "CC", "1611999");
+            Assert.False(desconocido.Confirm);
+            Assert.False(desconocido.errorComunicacion);
+            Assert.Equal("Cliente no registrado en Puntos Colombia", desconocido.mensajePer);
+            Assert.False(ws.SolicitarPIN("CC", "1611999", "SMS"));
+
+            Assert.Equal("La estación no tiene fidelización Puntos Colombia", ws.ValidarClienteFidelizacionPuntosColombia(1616, "CC", "1616001").mensajePer);
+            Assert.True(ws.SolicitarPIN("CC", "1616001", "EMAIL"));
+            RespuestaRedimirPuntosColombia sinModulo = ws.RedimirVentaPuntosColombia(Venta(1616, 1, 12000, Pago("PNCOL", 12000)), "CC", "1616001", PinPuntosColombia("1616001"));
+            Assert.Equal("La estación no tiene fidelización Puntos Colombia", sinModulo.mensajePer);
+            Assert.Equal("", Pagos(1616, 1) + Operaciones(1616));
         }
 
         // FidelidadPuntosColombiaDA: estaciones con el modulo PNCOL, datos del reporte del dia (acumulaciones/redenciones), historico

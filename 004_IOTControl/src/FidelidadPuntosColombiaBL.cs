@@ -2,15 +2,18 @@ using System;
 using System.Data;
 using Entidades;
 using TelleVo;
+using IOTWebClient.PuntosColombia;
 
 namespace IOTControl
 {
     /// <summary>
-    /// Puntos Colombia: no hay cliente del servicio en el proyecto. Solo se sabe si la estación tiene el modulo habilitado;
-    /// la validación, el PIN y la redención no se pueden hacer y se responde que el servicio no está disponible.
+    /// Puntos Colombia (modulo PNCOL de la estación): validación del socio, PIN y redención de una venta con puntos por
+    /// IOTWebClient.PuntosColombia.FidelidadService.
     /// </summary>
     public class FidelidadPuntosColombiaBL
     {
+        private const string sinFidelizacion = "La estación no tiene fidelización Puntos Colombia";
+
         private bool estacionHabilitada(int pIdEstacion)
         {
             try
@@ -24,35 +27,47 @@ namespace IOTControl
             return false;
         }
 
-        private string mensaje(bool pHabilitada)
-        {
-            return pHabilitada ? "Servicio Puntos Colombia no disponible" : "La estación no tiene fidelización Puntos Colombia";
-        }
-
         public RespuestaValidarClientePuntosColombia validarCliente(int pIdEstacion, string pTipoDocumento, string pDocumento)
         {
-            bool habilitada = estacionHabilitada(pIdEstacion);
+            if (!estacionHabilitada(pIdEstacion))
+            {
+                return new RespuestaValidarClientePuntosColombia() { Confirm = false, mensajePer = sinFidelizacion, nombreCliente = "" };
+            }
+            string mensaje;
+            bool errorComunicacion;
+            bool socio = new FidelidadService().validarCliente(pTipoDocumento, pDocumento, out mensaje, out errorComunicacion);
             return new RespuestaValidarClientePuntosColombia()
             {
-                Confirm = false,
-                errorComunicacion = habilitada,
-                mensajePer = mensaje(habilitada),
-                nombreCliente = ""
+                Confirm = socio,
+                errorComunicacion = errorComunicacion,
+                mensajePer = socio ? "" : mensaje,
+                nombreCliente = socio ? mensaje : ""
             };
         }
 
         public RespuestaRedimirPuntosColombia RedimirVentaPuntosColimbia(Venta pVenta, String pTipoDocumento, String pDocumento, String pin)
         {
-            return new RespuestaRedimirPuntosColombia()
+            if (!estacionHabilitada(pVenta.idEstacion))
             {
-                Confirm = false,
-                mensajePer = mensaje(estacionHabilitada(pVenta.idEstacion))
-            };
+                return new RespuestaRedimirPuntosColombia() { Confirm = false, mensajePer = sinFidelizacion };
+            }
+            string mensaje;
+            string autorizacion;
+            int puntosRedimidos;
+            string jsonEnvio;
+            bool redimida = new FidelidadService().RedimirVenta(pTipoDocumento, pDocumento, pin, pVenta, out mensaje, out autorizacion, out puntosRedimidos, out jsonEnvio);
+            if (redimida)
+            {
+                new VentaBL().insertarRedencionVenta(pVenta.idVentaLocal, pVenta.idEstacion, pVenta.pagosVenta, "PNCOL", pDocumento, "PNCOL", autorizacion, puntosRedimidos);
+            }
+            DateTime fecha = DateTime.UtcNow.AddHours(-5);
+            new LogOperacionBL().insertarOperacionWeb(fecha, fecha, jsonEnvio, mensaje, "REDPC", "PNCOL", pVenta.idEstacion, pVenta.idVenta);
+            return new RespuestaRedimirPuntosColombia() { Confirm = redimida, mensajePer = mensaje };
         }
 
         public bool SolicitarPIN(String pTipoDocumento, String pDocumento, String pMetodo)
         {
-            return false;
+            return new FidelidadService().SolicitarPIN(pTipoDocumento, pDocumento, pMetodo);
         }
     }
 }

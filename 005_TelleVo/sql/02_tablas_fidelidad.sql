@@ -3,6 +3,7 @@
 -- FidelidadPuntosColombiaDA lists), as MensajeImprimirVenta names them; and the history of the Puntos Colombia reports.
 INSERT IGNORE INTO ModuloSKY (IdModuloSKY, ModuloSKY) VALUES ('FIDCA', 'Fidelizacion Campeon'), ('PNCOL', 'Puntos Colombia');
 INSERT IGNORE INTO TipoSistema (IdTipoSistema, TipoSistema) VALUES ('FIDCA', 'Campeon'), ('PNCOL', 'Puntos Colombia');
+INSERT IGNORE INTO TipoOperacionWeb (IdTipoOperacionWeb, TipoOperacionWeb) VALUES ('REDPC', 'Redencion Puntos Colombia');
 
 -- Each report sent to Puntos Colombia (one per station, type, day and sequence)
 CREATE TABLE IF NOT EXISTS HistoricoReportesPuntosColombia (
