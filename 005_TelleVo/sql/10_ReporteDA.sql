@@ -415,7 +415,6 @@ BEGIN
 END $$
 
 -- Cuts: each opens where the station's cut before it closed (the first of the station opens at its own day)
--- A cut runs from the station's previous cut to its own FechaCorte
 CREATE OR REPLACE VIEW vCorte AS
   SELECT k.IdCorte, k.IdEstacion, COALESCE(k.IdCorteLocal, 0) AS IdCorteLocal, COALESCE(k.IdCorteProgramado, 0) AS Fk_IdCorteProgramado,
          COALESCE(LAG(k.FechaCorte) OVER (PARTITION BY k.IdEstacion ORDER BY k.FechaCorte, k.IdCorte), DATE(k.FechaCorte)) AS FechaApertura,
