@@ -262,6 +262,7 @@ namespace IOTMqtt
 
         public void desconectarse() {         
             try {
+                clientSub.ConnectionClosed -= EventClosed;
                 clientSub.Disconnect ();
                 Console.Write("* Client disconnected");
             }
