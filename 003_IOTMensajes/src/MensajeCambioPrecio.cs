@@ -37,7 +37,7 @@ namespace IOTMensajes
             idGrado = pIdGrado;
             numeroGradoLocal = pNumeroGradoLocal;
             precio = decimal.Parse(float.Parse(pPrecio.ToString()).ToString());
-            mensaje = comando + ";P" + numeroPosicionLocalHex + ";G" + numeroGradoLocal.ToString() + ";D" + precio.ToString() + ";#";
+            mensaje = comando + ";P" + numeroPosicionLocalHex + ";G" + numeroGradoLocal.ToString() + ";D" + precio.ToString(CultureInfo.InvariantCulture) + ";#";
         }
     }
 }
