@@ -247,14 +247,16 @@ namespace IOTMensajes
                 txtMensaje += "     Volumen   : " + totalVolumen.ToString("N3") + "\r\n";
                 totalDinero = decimal.Parse(ResumenProducto.Rows[i]["Dinero"].ToString());
                 txtMensaje += "     Dinero    : " + totalDinero.ToString("N2") + "\r\n";
-                lineasMensaje.Add(txtMensaje);
             }
 
             
             txtMensaje += ";#";
 
+            lineasMensaje.Add(txtMensaje);
+
             if (VentasPuntoRed.Rows[0]["TipoTransaccion"].ToString() != "0")
             {
+                txtMensaje = "AT+CP;D3;";
                 txtMensaje += "________ PUNTO RED ______\r\n";
                 txtMensaje += ";#";
                 lineasMensaje.Add(txtMensaje);
@@ -265,15 +267,17 @@ namespace IOTMensajes
 
                     totalPuntoRed = decimal.Parse(VentasPuntoRed.Rows[i]["Dinero"].ToString());
                     txtMensaje += VentasPuntoRed.Rows[i]["TipoTransaccion"].ToString() +": "+ totalPuntoRed.ToString("N2") + "\r\n";
-                    lineasMensaje.Add(txtMensaje);
                 }
                 txtMensaje += ";#";
+                lineasMensaje.Add(txtMensaje);
             }
 
 
             txtMensaje = "AT+CP;D3;";
             txtMensaje += "_______ MANGUERAS _______\r\n";
             txtMensaje += ";#";
+            lineasMensaje.Add(txtMensaje);
+            txtMensaje = "AT+CP;D3;";
             if (turnoTotales.Rows.Count>0) {
                 for (int i = 0; i < turnoTotales.Rows.Count; i++)
                 {
@@ -283,6 +287,8 @@ namespace IOTMensajes
                     txtMensaje += "Difer :" + turnoTotales.Rows[i]["DiferenciaTotalesVolumen"].ToString();
                     txtMensaje +="\n";
                 }
+                txtMensaje += ";#";
+                lineasMensaje.Add(txtMensaje);
             }
             else {
                 decimal valorMaximo;
@@ -413,7 +419,7 @@ namespace IOTMensajes
             }
             else
             {
-                txtMensaje += "Fecha Fin   : " + DateTime.Now.ToString("dd/MM/yy HH:mm:ss") + "\n";
+                txtMensaje += "Fecha Fin   : " + fechaFinTurno.ToString("dd/MM/yy HH:mm:ss") + "\n";
                 txtMensaje += "Estado Turno: Cerrado\n";
             }
 
