@@ -81,7 +81,7 @@ namespace IOTControl
                 cuentaClienteEDS.IdTipoCuentaCliente = Convert.ToString(dr["IdTipoCuentaCliente"]);
                 cuentaClienteEDS.Nombre = Convert.ToString(dr["Nombre"]);
                 cuentaClienteEDS.SaldoActual = Convert.ToDecimal(dr["SaldoActual"]);
-                cuentaClienteEDS.SaldoActual = Convert.ToDecimal(dr["SaldoActual"]);
+                cuentaClienteEDS.IdNivelPrecio = Convert.ToInt32(dr["IdNivelPrecio"]);
                 cuentaClienteEDS.TipoCuentaCliente = Convert.ToString(dr["TipoCuentaCliente"]);
                 cuentasClienteEDS.Add(cuentaClienteEDS);
             }
