@@ -208,7 +208,8 @@ namespace IOTControl
             string resp = mqttBL.publicar("EDS/" + idEstacion.ToString() + "/" + idDispensador, mensaje, 1);
             if (!resp.Equals(""))
             {
-                return Convert.ToInt32(resp);
+                int estado;
+                return int.TryParse(resp, out estado) ? estado : -1;
             }
             else
             {
