@@ -52,8 +52,7 @@ namespace IOTControl
                     return false;
                 }
 
-                string uid = resLogin.uid;
-                uid = resLogin[0].uid;
+                string uid = resLogin[0].uid;
 
                 exitoso = validarSaldoLealCoins(uid, idComercio, valor, token, out resLogin);
                 if (!exitoso)
@@ -82,7 +81,7 @@ namespace IOTControl
                 else
                 {
                     msgError = resLogin.data.message;
-                    return exitoso;
+                    return false;
 
                 }
 
