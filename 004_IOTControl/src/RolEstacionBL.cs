@@ -61,7 +61,7 @@ namespace IOTControl
 
             DataSet subrecursoRolEstacion = rolEstacionDA.TraerSubRecursosRolEstacion(idEstacion, idRolEstacion);
 
-            if (subrecursoRolEstacion.Tables[0].Rows.Count > 1)
+            if (subrecursoRolEstacion.Tables[0].Rows.Count > 0)
             {
                 foreach (DataRow rc in subrecursoRolEstacion.Tables[0].Rows)
                 {
