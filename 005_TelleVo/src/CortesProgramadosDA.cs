@@ -137,7 +137,15 @@ namespace TelleVo
                 parametro.Value = ex.Message;
                 cmd.Parameters.Add(parametro);
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                try
+                {
+                    if (conexion.State != ConnectionState.Open)
+                        conexion.Open();
+                    cmd.ExecuteNonQuery();
+                }
+                catch (Exception)
+                {
+                }
                 conexion.Close();
                 return false;
             }

@@ -23,6 +23,7 @@ namespace System.Data.SqlClient
         }
 
         public void Close() => C.Close();
+        public ConnectionState State => C.State;
 
         public void Dispose()
         {
