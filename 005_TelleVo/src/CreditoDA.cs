@@ -160,6 +160,7 @@ namespace TelleVo
             catch (Exception ex)
             {
                 SqlCommand vlComando = new SqlCommand("IOT_InsertarError", conexion);
+                if (conexion.State != ConnectionState.Open) conexion.Open();
                 SqlParameter vlParametro = new SqlParameter();
                 vlParametro.ParameterName = "@error";
                 vlParametro.SqlDbType = SqlDbType.VarChar;
@@ -197,6 +198,7 @@ namespace TelleVo
             catch (Exception ex)
             {
                 SqlCommand vlComando = new SqlCommand("IOT_InsertarError", conexion);
+                if (conexion.State != ConnectionState.Open) conexion.Open();
                 SqlParameter vlParametro = new SqlParameter();
                 vlParametro.ParameterName = "@error";
                 vlParametro.SqlDbType = SqlDbType.VarChar;
@@ -675,6 +677,7 @@ namespace TelleVo
             catch (Exception ex)
             {
                 SqlCommand vlComando = new SqlCommand("IOT_InsertarError", conexion);
+                if (conexion.State != ConnectionState.Open) conexion.Open();
                 SqlParameter vlParametro = new SqlParameter();
                 vlParametro.ParameterName = "@error";
                 vlParametro.SqlDbType = SqlDbType.VarChar;
