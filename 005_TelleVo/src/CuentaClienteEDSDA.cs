@@ -11,7 +11,7 @@ namespace TelleVo
             try
             {
                 int resultado = 0;
-                using (conexion)
+                conexion.Close();
                 {
                     conexion.Open();
 
@@ -51,7 +51,7 @@ namespace TelleVo
             try
             {
                 int resultado = 0;
-                using (conexion)
+                conexion.Close();
                 {
                     conexion.Open();
 
@@ -90,7 +90,7 @@ namespace TelleVo
         {
             try
             {
-                using (conexion)
+                conexion.Close();
                 {
                     conexion.Open();
 
@@ -123,7 +123,7 @@ namespace TelleVo
             try
             {
                 DataSet dataSet = new DataSet();
-                using (conexion)
+                conexion.Close();
                 {
                     using (SqlCommand oCommand = new SqlCommand("IOT_TraerCuentaClienteEDS", conexion))
                     {
@@ -149,7 +149,7 @@ namespace TelleVo
             try
             {
                 DataSet dataSet = new DataSet();
-                using (conexion)
+                conexion.Close();
                 {
                     using (SqlCommand oCommand = new SqlCommand("IOT_TraerCuentasClienteEDS", conexion))
                     {
