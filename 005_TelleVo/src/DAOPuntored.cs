@@ -214,7 +214,7 @@ namespace TelleVo
             bool resultado = false;
             try
             {
-                using (conexion)
+                using (SqlConnection conexion = new SqlConnection(cadena))
                 {
                     conexion.Open();
                     using (SqlCommand cmd = conexion.CreateCommand())
