@@ -16,7 +16,7 @@ namespace TelleVo
             try
             {
                 SqlCommand comando = new SqlCommand("IOT_TraerDepartamentos", conexion);
-                System.Windows.MessageBox.Show("  aa.");
+                System.Diagnostics.Debug.WriteLine("  aa.");
                 SqlDataAdapter da = new SqlDataAdapter(comando);
                 DataSet lista = new DataSet();
                 da.Fill(lista);
@@ -25,7 +25,7 @@ namespace TelleVo
                 objeto.DataValueField = "NombreDepartamento";
                 objeto.DataBind();
 
-                System.Windows.MessageBox.Show(lista.ToString());
+                System.Diagnostics.Debug.WriteLine(lista.ToString());
             }
             catch (Exception)
             {
