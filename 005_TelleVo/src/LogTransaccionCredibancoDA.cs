@@ -525,6 +525,7 @@ namespace TelleVo
                 myCommand.CommandType = System.Data.CommandType.Text;
                 conexion.Open();
                 int i = myCommand.ExecuteNonQuery();
+                conexion.Close();
                 if (i < 1)
                 {
                     return false;
@@ -533,6 +534,7 @@ namespace TelleVo
             }
             catch (Exception ex)
             {
+                conexion.Close();
                 return false;
             }
         }
