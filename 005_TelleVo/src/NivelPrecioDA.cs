@@ -66,7 +66,7 @@ namespace TelleVo
             }
             catch (Exception exp)
             {
-
+                throw;
             }
         }
     }
