@@ -67,7 +67,7 @@ namespace TelleVo
                     conexion.Open();
                     SqlCommand cmd = new SqlCommand("UPDATE AlturasTanque SET SincronizadoStorage = 1 WHERE IdTanque = @IdTanque AND FechaMedicion = @FechaMedicion", conexion);
                     cmd.Parameters.AddWithValue("@IdTanque", idTanque);
-                    cmd.Parameters.AddWithValue("@FechaMedicion", FechaMedicion.ToString("yyyy-MM-dd HH:mm:ss"));
+                    cmd.Parameters.AddWithValue("@FechaMedicion", FechaMedicion);
 
                     resultado = cmd.ExecuteNonQuery() > 0;
 
