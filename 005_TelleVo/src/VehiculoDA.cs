@@ -296,6 +296,7 @@ namespace TelleVo
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
     }
