@@ -1111,10 +1111,12 @@ namespace TelleVo
                         cmdPago.ExecuteNonQuery();
                     }
                 }
+                conexion.Close();
                 return true;
             }
             catch (Exception)
             {
+                conexion.Close();
                 return false;
             }
         }
@@ -1188,6 +1190,10 @@ namespace TelleVo
                     }
                 }
 
+                if (conexion.State != ConnectionState.Open)
+                {
+                    conexion.Open();
+                }
                 SqlCommand cmdAutorizacionOnline = new SqlCommand("IOT_InsertarAutorizacionOnLineRedencion", conexion);
 
                 SqlParameter pR = new SqlParameter();
