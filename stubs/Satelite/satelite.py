@@ -3,7 +3,7 @@
 # must match) or claims vouchers, POST /validacionvoucher/v1.0/validacionvoucher checks a voucher. Members are found by
 # their (encrypted, opaque) document among those enrolled with POST /stub/socios {"documento","pin","nombre","millas"};
 # vouchers are issued with POST /stub/vouchers {"codigo","monto"}. Kept in memory. 127.0.0.1:8092 (or argument 1).
-import json, re, sys, time
+import json, sys, time
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 SOCIOS, VOUCHERS = {}, {}
@@ -20,7 +20,7 @@ class Satelite(BaseHTTPRequestHandler):
 
     def pedido(self):
         texto = self.rfile.read(int(self.headers.get('Content-Length', 0))).decode()
-        return json.loads(re.sub(r',\s*([}\]])', r'\1', texto) or '{}')  # the claim's last payment ends in ','
+        return json.loads(texto or '{}')
 
     def do_PUT(self):
         socio = SOCIOS.get(self.pedido()['validaCliente']['tipoDocumento']['valNumeroIdentificacion'])

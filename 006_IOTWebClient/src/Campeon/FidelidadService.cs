@@ -132,10 +132,10 @@ namespace IOTWebClient.Campeon
                 wRps.Close();
 
 
-                mensajeRespuesta = "";
+                mensajeRespuesta = respuesta.message;
                 fechaRespuesta = DateTime.Now.ToString();
 
-                return true;
+                return respuesta.success;
             }
             catch (Exception e)
             {
