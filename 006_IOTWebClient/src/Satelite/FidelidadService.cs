@@ -211,7 +211,7 @@ namespace IOTWebClient.Satelite
                         mensajeRespuesta = "Lo sentimos, en este momento no podemos procesar esta transaccion Error: " + ex.Message;
                     }
                     fechaRespuesta = DateTime.Now.ToString();
-                    return true;
+                    return false;
                 }
                 catch
                 {
@@ -287,7 +287,7 @@ namespace IOTWebClient.Satelite
                + "        \"productos\": [{\n"
                + "            \"idProducto\": \"" + codigoProducto + "\",\n"
                + "            \"cantidad\": " + volumen + ",\n"
-               + "            \"valorUnitario\": " + datosFidelizarVenta.precio.ToString() + ",\n"
+               + "            \"valorUnitario\": " + datosFidelizarVenta.precio.ToString().Replace(",", ".") + ",\n"
                + "            \"marca\": \"Quadator\",\n"
                + "            \"categoria\": \"categoria\",\n"
                + "            \"subcategoria\": \"subcategoria\",\n"
@@ -484,7 +484,7 @@ namespace IOTWebClient.Satelite
                     if(kubConVoucherYaRecasciados< datosFidelizarVenta.dinero)
                     {
 
-                        mediosPagovoucher += "{\"codigoMedioPago\":4,\"monto\":" + (datosFidelizarVenta.dinero - kubConVoucherYaRecasciados).ToString() + ",}";
+                        mediosPagovoucher += "{\"codigoMedioPago\":4,\"monto\":" + (datosFidelizarVenta.dinero - kubConVoucherYaRecasciados).ToString() + "}";
 
 
 
@@ -536,8 +536,8 @@ namespace IOTWebClient.Satelite
                + "        \"tipoVenta\": \"L\",\n"
                + "        \"productos\": [{\n"
                + "            \"idProducto\": \"" + pCodigoProducto + "\",\n"
-               + "            \"cantidad\": " + datosFidelizarVenta.volumen.ToString() + ",\n"
-               + "            \"valorUnitario\": " + datosFidelizarVenta.precio.ToString() + ",\n"
+               + "            \"cantidad\": " + datosFidelizarVenta.volumen.ToString().Replace(",", ".") + ",\n"
+               + "            \"valorUnitario\": " + datosFidelizarVenta.precio.ToString().Replace(",", ".") + ",\n"
                + "            \"marca\": \"Quadator\",\n"
                + "            \"categoria\": \"categoria\",\n"
                + "            \"subcategoria\": \"subcategoria\",\n"
