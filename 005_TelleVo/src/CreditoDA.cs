@@ -69,7 +69,7 @@ namespace TelleVo
                 vlParametro.Value = ex.Message;
                 vlComando.Parameters.Add(vlParametro);
                 vlComando.CommandType = CommandType.StoredProcedure;
-                vlComando.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) vlComando.ExecuteNonQuery();
 
                 conexion.Close();
                 return 0;
@@ -324,7 +324,7 @@ namespace TelleVo
                 vlParametro.Value = ex.Message;
                 vlComando.Parameters.Add(vlParametro);
                 vlComando.CommandType = CommandType.StoredProcedure;
-                vlComando.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) vlComando.ExecuteNonQuery();
                 conexion.Close();
             }
         }
@@ -441,7 +441,7 @@ namespace TelleVo
                 vlParametro.Value = ex.Message;
                 vlComando.Parameters.Add(vlParametro);
                 vlComando.CommandType = CommandType.StoredProcedure;
-                vlComando.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) vlComando.ExecuteNonQuery();
                 conexion.Close();
             }
         }
@@ -504,7 +504,7 @@ namespace TelleVo
                 vlParametro.Value = ex.Message;
                 vlComando.Parameters.Add(vlParametro);
                 vlComando.CommandType = CommandType.StoredProcedure;
-                vlComando.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) vlComando.ExecuteNonQuery();
                 conexion.Close();
             }
         }
@@ -724,7 +724,7 @@ namespace TelleVo
                 vlParametro.Value = ex.Message;
                 vlComando.Parameters.Add(vlParametro);
                 vlComando.CommandType = CommandType.StoredProcedure;
-                vlComando.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) vlComando.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }

@@ -181,7 +181,7 @@ namespace TelleVo
                 sqlParametro.Value = ex.Message;
                 sqlComando.Parameters.Add(sqlParametro);
                 sqlComando.CommandType = System.Data.CommandType.StoredProcedure;
-                sqlComando.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) sqlComando.ExecuteNonQuery();
                 this.conexion.Close();
 
                 return 0;

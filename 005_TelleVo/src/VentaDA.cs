@@ -305,7 +305,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();                
                 return false;
             }
@@ -563,7 +563,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 if (e.Message.Contains("No se puede insertar una fila de clave duplicada en el objeto 'dbo.Venta'"))
                 {
@@ -685,7 +685,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
             }
         }
@@ -970,7 +970,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -1255,7 +1255,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
@@ -1382,7 +1382,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
@@ -1424,7 +1424,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
@@ -1485,7 +1485,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -1598,7 +1598,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -1806,7 +1806,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
             }
         }
@@ -1873,7 +1873,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -1922,7 +1922,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -2151,7 +2151,7 @@ namespace TelleVo
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -2714,7 +2714,7 @@ WHERE V.IdEstacion = @IdEstacion ";
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return 0;
             }
@@ -2801,7 +2801,7 @@ WHERE V.IdEstacion = @IdEstacion ";
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
 
                 return false;
@@ -3108,7 +3108,7 @@ WHERE V.IdEstacion = @IdEstacion ";
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
@@ -3170,7 +3170,7 @@ WHERE V.IdEstacion = @IdEstacion ";
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
@@ -3440,7 +3440,7 @@ WHERE V.IdEstacion = @IdEstacion ";
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
@@ -3486,7 +3486,7 @@ WHERE V.IdEstacion = @IdEstacion ";
                 cmd.Parameters.Add(p);
 
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.ExecuteNonQuery();
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }
