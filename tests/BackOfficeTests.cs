@@ -361,8 +361,13 @@ namespace Tests
                 "Luis Rojas", Dia.AddHours(6), false, 11900m, "1", 7, totales, Dia.AddHours(14), "", resumen.Tables[3], puntored, facturas, facturas, facturas);
             m.imprimirPOS(false);
             string texto = string.Join("", m.lineasMensaje);
-            foreach (string parte in new[] { "Vendedor    : Luis Rojas", "No Turno    : 7", "Volumen : 15.00", "Dinero  : 150,000.00", "CREDI : 100,000.00", "B1710: ", "RECARGA: 8,000.00", "Pos:1 - Corriente\nL.Ini : 101.000  L.Fin : 111.000" })
+            foreach (string parte in new[] { "Vendedor    : Luis Rojas", "No Turno    : 7", "Volumen : 15.00", "Dinero  : 150,000.00", "CREDI : 100,000.00", "B1710: ", "RECARGA: 8,000.00", "Fecha Fin   : 01/04/26 14:00:00", "Pos:1 - Corriente\nL.Ini : 101.000  L.Fin : 111.000" })
                 Assert.Contains(parte, texto);
+
+            // el panel imprime cada bloque una vez, cerrado con ";#", con las lecturas de las mangueras
+            m.imprimirVentaPanel(false);
+            Assert.All(m.lineasMensaje, l => Assert.EndsWith(";#", l));
+            Assert.Contains("Pos:1 Mang: ", string.Join("", m.lineasMensaje));
 
             DateTime fin = (DateTime)resumen.Tables[0].Rows[1]["FechaFinal"];
             Assert.Equal("AT+CA;01/04/26;09:00:00;#", new MensajeFechaHora("B1710", fin).mensaje);
