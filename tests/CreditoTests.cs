@@ -219,9 +219,11 @@ namespace Tests
             CuentaClienteEDS cuenta = new CuentaClienteEDSBL().TraerCuentaClienteEDS(flota[1]);
             Assert.Equal(new object[] { 350000m, "Credito", flota[0] }, new object[] { cuenta.SaldoActual, cuenta.TipoCuentaCliente, cuenta.IdClienteEDS });
             cuenta.IdTipoCuentaCliente = "PREPA";
+            cuenta.IdNivelPrecio = 2;
             Assert.True(new CuentaClienteEDSBL().InsertarCuentaClienteEDS(cuenta) > flota[1]);
             Assert.Equal(0, new CuentaClienteEDSBL().InsertarCuentaClienteEDS(new CuentaClienteEDS { IdClienteEDS = -1, Nombre = "X" }));
             Assert.Equal(new[] { "Credito", "Prepago" }, new CuentaClienteEDSBL().TraerCuentasClienteEDS(flota[0]).ConvertAll(c => c.TipoCuentaCliente));
+            Assert.Equal(2, new CuentaClienteEDSBL().TraerCuentasClienteEDS(flota[0])[1].IdNivelPrecio);
             Assert.Equal(0, new ClienteEDSDA().InsertarClienteEDS("Otra", "NIT1415", "", "", "", "", 1415, true, 1415, 7));
             Assert.Single(new ClienteEDSDA().TraerClientesCompartidos(1415).Tables[0].Rows);
 
