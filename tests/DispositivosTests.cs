@@ -192,6 +192,11 @@ namespace Tests
             Assert.True(bl.enviarPreset(grado, "V", 20000));
             Assert.Equal("", bl.SeleccionarModoTrabajo(id, mac, 1, 0));
             Assert.True(bl.enviarCambioPrecio(grado));
+            var cultura = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-CO"); // coma decimal
+            grado.precio = 9500.5m;
+            Assert.True(bl.enviarCambioPrecio(grado));
+            System.Globalization.CultureInfo.CurrentCulture = cultura;
             Assert.Equal("", bl.enviarSolicitudMedidasVeederRoot("VR" + id, id, cid));
             Assert.Equal("", bl.enviarSolicitudDescarguesVeederRoot("VR" + id, id, 2, cid + "2"));
             Assert.Equal("", bl.enviarHoraUltimoCorteRealizado("VR" + id, id, new DateTime(2026, 12, 10, 22, 5, 0), cid + "3"));
@@ -201,7 +206,7 @@ namespace Tests
             Assert.True(bl.SolicitarTotales(mac));
             int prog = Num($"SELECT MAX(IdProgramacionVenta) FROM ProgramacionVenta WHERE IdDispensador = '{mac}'");
             var esperados = new[] {
-                $"EDS/{mac} AT+C3;P1;G1;D9500;T2;D20000;;0;0-{prog:X};;#", $"EDS/{id}/{mac} AT+C4;M1;E0;#", $"EDS/{id}/{mac} AT+C1;P1;G1;D9500;#",
+                $"EDS/{mac} AT+C3;P1;G1;D9500;T2;D20000;;0;0-{prog:X};;#", $"EDS/{id}/{mac} AT+C4;M1;E0;#", $"EDS/{id}/{mac} AT+C1;P1;G1;D9500;#", $"EDS/{id}/{mac} AT+C1;P1;G1;D9500.5;#",
                 $"EDS/{id}/VR{id} AT+CV;Di20100;#", $"EDS/{id}/VR{id} AT+CV;Di20C02;#", $"EDS/{id}/VR{id} RCORT;22:05",
                 $"EDS/{id}/{mac} AT+C0;#", $"EDS/{id}/{mac} AT+C0;PA;#", $"EDS/{mac} AT+C2;#", $"EDS/{mac} AT+C6;P1;#" };
             for (int i = 0; i < 40 && esperados.Except(obs.Recibidos).Any(); i++) Thread.Sleep(250);
