@@ -243,11 +243,11 @@ namespace TelleVo
                     conexion.Open();
                     using (SqlCommand p = new SqlCommand("IOT_InsertarVehiculoPorCuenta", conexion))
                     {
-                        p.Parameters.AddWithValue("@IdPropietarioEDS", Convert.ToInt32(idPropietarioEDS));
-                        p.Parameters.AddWithValue("@IdEstacion", Convert.ToInt32(idEstacion));
-                        p.Parameters.AddWithValue("@IdUsuario", Convert.ToInt32(idUsuario));
-                        p.Parameters.AddWithValue("@IdClienteEDS", Convert.ToInt32(idCliente));
-                        p.Parameters.AddWithValue("@IdCuentaCliente", Convert.ToInt32(idCuenta));
+                        p.Parameters.AddWithValue("@IdPropietarioEDS", idPropietarioEDS);
+                        p.Parameters.AddWithValue("@IdEstacion", idEstacion);
+                        p.Parameters.AddWithValue("@IdUsuario", idUsuario);
+                        p.Parameters.AddWithValue("@IdClienteEDS", idCliente);
+                        p.Parameters.AddWithValue("@IdCuentaCliente", idCuenta);
 
                         p.Parameters.AddWithValue("@NombreCliente", vehiculoExportarModel.NombreCliente);
                         p.Parameters.AddWithValue("@NombreCuenta", vehiculoExportarModel.NombreCuenta);
