@@ -137,15 +137,7 @@ namespace TelleVo
                 parametro.Value = ex.Message;
                 cmd.Parameters.Add(parametro);
                 cmd.CommandType = CommandType.StoredProcedure;
-                try
-                {
-                    if (conexion.State != ConnectionState.Open)
-                        conexion.Open();
-                    cmd.ExecuteNonQuery();
-                }
-                catch (Exception)
-                {
-                }
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
                 conexion.Close();
                 return false;
             }

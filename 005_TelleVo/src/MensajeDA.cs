@@ -98,26 +98,15 @@ namespace TelleVo
             }
             catch (Exception exp)//error en el acceso a los datos
             {
-                try
-                {
-                    SqlCommand cmd = new SqlCommand("IOT_InsertarError", conexion);
-                    SqlParameter parametro = new SqlParameter();
-                    parametro.ParameterName = "@error";
-                    parametro.SqlDbType = SqlDbType.VarChar;
-                    parametro.Value = exp.Message;
-                    cmd.Parameters.Add(parametro);
-                    cmd.CommandType = CommandType.StoredProcedure;
-                    if (cmd.Connection.State != ConnectionState.Open)
-                        cmd.Connection.Open();
-                    cmd.ExecuteNonQuery();
-                    conexion.Close();
-                }
-                catch (Exception f)
-                {
-                    conexion.Close();
-                    Console.WriteLine(exp.Message);
-                    Console.WriteLine(f.Message);
-                }
+                SqlCommand cmd = new SqlCommand("IOT_InsertarError", conexion);
+                SqlParameter parametro = new SqlParameter();
+                parametro.ParameterName = "@error";
+                parametro.SqlDbType = SqlDbType.VarChar;
+                parametro.Value = exp.Message;
+                cmd.Parameters.Add(parametro);
+                cmd.CommandType = CommandType.StoredProcedure;
+                if (conexion.State == ConnectionState.Open) cmd.ExecuteNonQuery();
+                conexion.Close();
             }
         }
 
